@@ -1,0 +1,10 @@
+using System;
+
+namespace SolveVan
+{
+    class CustomerInfo
+    {
+        public string party_name;
+        public Array bills;
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolveVan
+{
+    class GroupInfo
+    {
+    }
+}
