@@ -124,7 +124,7 @@ namespace SolveVan
             command.ExecuteNonQuery();
             command.Dispose();
         }
-        public Boolean get_where(string table, JObject _mWhereParams) {
+        public Boolean get_where(string table, JObject _mWhereParams = null) {
             bool result;
             sql = "SELECT * FROM " + table;
             if (_mWhereParams != null)
@@ -158,7 +158,7 @@ namespace SolveVan
             cmd.Dispose();
             return result;
         }
-        public int update(string table, Dictionary<string, string> colValues, JObject _mWhereParams) {
+        public int update(string table, Dictionary<string, string> colValues, JObject _mWhereParams = null) {
             sql = string.Empty;
             sql = "UPDATE " + table + " SET ";
             for (var j = 0; j < colValues.Count; j++)
@@ -324,7 +324,7 @@ namespace SolveVan
             accessControl.AddAccessRule(new FileSystemAccessRule(everyoneSecurityIdentifier, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
             directoryInfo.SetAccessControl(accessControl);
         }
-        private string formatValues(string element)
+        internal static string formatValues(string element)
         {
             if (element != "")
             {
@@ -389,7 +389,7 @@ namespace SolveVan
                 createMultitable();
             }
         }
-        private string id(string id_value) {
+        internal static string id(string id_value) {
             return Regex.Replace(id_value, "[^a-zA-Z0-9_]+", "");
         }
         public void error(string statement,string reason)
@@ -446,7 +446,7 @@ namespace SolveVan
             reader.Close();
             return result;
         }
-        public string get_single_value(string table , string column,JObject where,string deft) {
+        public string get_single_value(string table , string column,JObject where = null,string deft = "0") {
             string result = deft;
             string sql = "SELECT " + column + " FROM " + table;
             if (where != null) {
@@ -463,7 +463,7 @@ namespace SolveVan
             reader.Close();
             return result; 
         }
-        public int get_row_count(string query, JObject _mWhereParams) {
+        public int get_row_count(string query, JObject _mWhereParams = null) {
             string pairs = string.Empty;
             if (_mWhereParams != null)
             {

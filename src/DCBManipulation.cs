@@ -64,7 +64,7 @@ namespace SolveVan
             return num;
         }
 
-        public SQLiteDataReader execute_query(string query, Newtonsoft.Json.Linq.JObject _mWhereParams)
+        public SQLiteDataReader execute_query(string query, Newtonsoft.Json.Linq.JObject _mWhereParams = null)
         {
             string str = string.Empty;
             SQLiteDataReader temp;

@@ -9,7 +9,7 @@ namespace SolveVan
     {
 
 
-        public static void error(String statement)
+        public static void error(String statement, String ucompany = "Installer")
         {
             string appdata = Environment.GetEnvironmentVariable("Public");
 
@@ -33,7 +33,7 @@ namespace SolveVan
 
             try
             {
-                File.AppendAllLines(appdata + "\\" + file, log_statement(statement));
+                File.AppendAllLines(appdata + "\\" + file, log_statement(statement, ucompany));
             }
             catch (Exception e)
             {

@@ -48,7 +48,7 @@ namespace SolveVan
 
         private string check_validity()
         {
-            var p = new r<string, string, string>(NewDetails.setRandomToken(10), NewDetails._mapi_key, NewDetails.admin_access());
+            var p = new { rtok = NewDetails.setRandomToken(10), mapi = NewDetails._mapi_key, atok = NewDetails.admin_access() };
 
             string json = go_to_server(URLs.check_validity, JsonConvert.SerializeObject(p));
             if (json != null)

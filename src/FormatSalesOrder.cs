@@ -1207,7 +1207,7 @@ namespace SolveVan
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                WebRequest webrequest = WebRequest.Create(string.Format("http://{0}:{1}", NewDetails.default_host(), portNo));
+                HttpWebRequest webrequest = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}:{1}", NewDetails.default_host(), portNo));
                 webrequest.Method = "POST";
                 webrequest.ContentType = "application/x-www-form-urlencoded";
                 webrequest.Timeout = -1;

@@ -866,7 +866,7 @@ namespace SolveVan
         /// and above are redrawn, because 252 = 28 × 9, so byte % 9 spreads evenly over 0–8. The
         /// digit 9 never appears.
         /// </summary>
-        private object set_random_token(int limit)
+        internal static string set_random_token(int limit)
         {
             var stringBuilder = new StringBuilder();
             using (var random = new RNGCryptoServiceProvider())
@@ -1140,7 +1140,7 @@ namespace SolveVan
 
         private string get_last_sync(JObject mob_where)
         {
-            return dme.get_single_value(Variables.tb_mobile_entries, Variables.up_time, mob_where);
+            return dme.get_single_value(Variables.tb_mobile_entries, Variables.up_time, mob_where, "");
         }
         private void delete_log(string task)
         {

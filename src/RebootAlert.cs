@@ -509,7 +509,7 @@ namespace SolveVan
         public void load_tcp()
         {
             string con_path = NewDetails.set_config_path();
-            al<int> datas = new al<int>(0);
+            var datas = new { is_tcp_loaded = 0 };
             if (!File.Exists(con_path + "\\add_config.tmp"))
             {
                 File.WriteAllText(con_path + "\\add_config.tmp", NewDetails.crypt(JsonConvert.SerializeObject(datas)));

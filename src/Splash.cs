@@ -219,7 +219,8 @@ namespace SolveVan
             {
                 def_cnt = NewDetails.def_count,
                 port = "9000",
-                host = "localhost",
+                localhost = "localhost",
+                import = "0",
                 intervel = "15",
                 mob_sync = "15",
                 auto_sync = "0",

@@ -317,7 +317,7 @@ namespace SolveVan
             // Asks the web API for pending entries of kind sec ("sales" or "receipts") and hands a
             // successful list to the matching import handler. An unparseable reply or a missing
             // status key throws here.
-            ap<string, string, string, string, string> data = new ap<string, string, string, string, string>("7896541230", NewDetails._mapi_key, acc_token, comGuid, sec);
+            var data = new { last_alter_id = "7896541230", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, type = sec };
             JObject res = JObject.Parse(go_to_server(url, JsonConvert.SerializeObject(data).ToString()));
             if (res["status"].ToString() == "1")
             {
@@ -353,7 +353,7 @@ namespace SolveVan
                 }
 
 
-                aq<string, string, string, string, string, ImportStatus[]> entries = new aq<string, string, string, string, string, ImportStatus[]>("7896541230", NewDetails._mapi_key, acc_token, comGuid, "receipts", status1.ToArray());
+                var entries = new { last_alter_id = "7896541230", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, type = "receipts", details = status1.ToArray() };
                 string result = go_to_server(_base_url + "import_status", JsonConvert.SerializeObject(entries).ToString());
                 if (result != null)
                 {
@@ -393,7 +393,7 @@ namespace SolveVan
                 }
 
 
-                aq<string, string, string, string, string, ImportStatus[]> entries = new aq<string, string, string, string, string, ImportStatus[]>("7896541230", NewDetails._mapi_key, acc_token, comGuid, "sales", status1.ToArray());
+                var entries = new { last_alter_id = "7896541230", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, type = "sales", details = status1.ToArray() };
                 string result = go_to_server(_base_url + "import_status", JsonConvert.SerializeObject(entries).ToString());
                 if (result != null)
                 {
@@ -420,7 +420,7 @@ namespace SolveVan
         private void sales(string company, string url)
         {
             string master_var = "649676", alter_var = "0";
-            ar<string, string, string, string> status = new ar<string, string, string, string>("1234567890", NewDetails._mapi_key, acc_token, comGuid);
+            var status = new { last_alter_id = "1234567890", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid };
             string result = go_to_server(_base_url + "get_master_alter", JsonConvert.SerializeObject(status).ToString());
             if (result != null)
             {
@@ -707,7 +707,7 @@ namespace SolveVan
 
 
 
-            ah<string, string, DataModel[], string, string> data = new ah<string, string, DataModel[], string, string>(NewDetails._mapi_key, acc_token, dataModel.ToArray(), comGuid, "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, details = dataModel.ToArray(), company_guid = comGuid, user_id = "12457898653" };
 
             try
             {
@@ -785,7 +785,7 @@ namespace SolveVan
                     SDGroupInfo.Add(temp_1);
                 }
             }
-            aj<string, string, string, SDGroupInfo[], string> data = new aj<string, string, string, SDGroupInfo[], string>(NewDetails._mapi_key, acc_token, comGuid, SDGroupInfo.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = SDGroupInfo.ToArray(), user_id = "12457898653" };
             try
             {
                 response = go_to_server(url, JsonConvert.SerializeObject(data).ToString());
@@ -908,7 +908,7 @@ namespace SolveVan
             }
             _mCustomers.Add(temp);
 
-            ah<string, string, CustomerInfo[], string, string> data = new ah<string, string, CustomerInfo[], string, string>(NewDetails._mapi_key, acc_token, _mCustomers.ToArray(), comGuid, "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, details = _mCustomers.ToArray(), company_guid = comGuid, user_id = "12457898653" };
 
             try
             {
@@ -988,7 +988,7 @@ namespace SolveVan
                     }
                     _mCustomers.Add(temp);
                 }
-                ah<string, string, CustomerInfo[], string, string> data = new ah<string, string, CustomerInfo[], string, string>(NewDetails._mapi_key, acc_token, _mCustomers.ToArray(), comGuid, "12457898653");
+                var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, details = _mCustomers.ToArray(), company_guid = comGuid, user_id = "12457898653" };
 
                 try
                 {
@@ -1105,7 +1105,7 @@ namespace SolveVan
 
             sales_List.Add(temp);
 
-            ai<string, string, string, string, Sales_List[]> data_sales = new ai<string, string, string, string, Sales_List[]>("1234567890", NewDetails._mapi_key, acc_token, comGuid, sales_List.ToArray());
+            var data_sales = new { last_alter_id = "1234567890", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = sales_List.ToArray() };
 
             try
             {
@@ -1177,7 +1177,7 @@ namespace SolveVan
 
                     sales_List.Add(temp);
                 }
-                ai<string, string, string, string, Sales_List[]> data_sales = new ai<string, string, string, string, Sales_List[]>("1234567890", NewDetails._mapi_key, acc_token, comGuid, sales_List.ToArray());
+                var data_sales = new { last_alter_id = "1234567890", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = sales_List.ToArray() };
 
                 try
                 {
@@ -1373,7 +1373,7 @@ namespace SolveVan
                     voucherType.Add(temp_1);
                 }
             }
-            aj<string, string, string, VoucherType[], string> data = new aj<string, string, string, VoucherType[], string>(NewDetails._mapi_key, acc_token, comGuid, voucherType.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = voucherType.ToArray(), user_id = "12457898653" };
 
 
             try
@@ -1428,7 +1428,7 @@ namespace SolveVan
                 }
             }
 
-            ah<string, string, Trialbalance_group[], string, string> data = new ah<string, string, Trialbalance_group[], string, string>(NewDetails._mapi_key, acc_token, trialbalance_group.ToArray(), comGuid, "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, details = trialbalance_group.ToArray(), company_guid = comGuid, user_id = "12457898653" };
 
 
             try
@@ -1535,7 +1535,7 @@ namespace SolveVan
                 }
             }
 
-            aj<string, string, string, Cash_group[], string> data = new aj<string, string, string, Cash_group[], string>(NewDetails._mapi_key, acc_token, comGuid, Group_1.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = Group_1.ToArray(), user_id = "12457898653" };
             try
             {
                 response = go_to_server(_base_url + "put_grouping", JsonConvert.SerializeObject(data).ToString());
@@ -1595,7 +1595,7 @@ namespace SolveVan
                 ItemGroupInfo.Add(temp_1);
             }
 
-            aj<string, string, string, ItemGroupInfo[], string> data = new aj<string, string, string, ItemGroupInfo[], string>(NewDetails._mapi_key, acc_token, comGuid, ItemGroupInfo.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = ItemGroupInfo.ToArray(), user_id = "12457898653" };
             try
             {
                 response = go_to_server(_base_url + "put_item_group", JsonConvert.SerializeObject(data).ToString());
@@ -1662,7 +1662,7 @@ namespace SolveVan
             temp.master_id = (_mItems.Property("MasterId".ToUpper().Replace(" ", "")) != null) ? _mItems["MasterId".ToUpper().Replace(" ", "")].ToString() : "";
             item.Add(temp);
 
-            aj<string, string, string, ItemModel[], string> data = new aj<string, string, string, ItemModel[], string>(NewDetails._mapi_key, acc_token, comGuid, item.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = item.ToArray(), user_id = "12457898653" };
 
             try
             {
@@ -1715,7 +1715,7 @@ namespace SolveVan
                         item.Add(temp);
                     }
 
-                    aj<string, string, string, ItemModel[], string> data = new aj<string, string, string, ItemModel[], string>(NewDetails._mapi_key, acc_token, comGuid, item.ToArray(), "12457898653");
+                    var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = item.ToArray(), user_id = "12457898653" };
 
                     try
                     {
@@ -1778,7 +1778,7 @@ namespace SolveVan
                     SCGroupInfo.Add(temp_1);
                 }
             }
-            aj<string, string, string, SCGroupInfo[], string> data = new aj<string, string, string, SCGroupInfo[], string>(NewDetails._mapi_key, acc_token, comGuid, SCGroupInfo.ToArray(), "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid, details = SCGroupInfo.ToArray(), user_id = "12457898653" };
             try
             {
                 response = go_to_server(url, JsonConvert.SerializeObject(data).ToString());
@@ -1847,7 +1847,7 @@ namespace SolveVan
                     Sundry_creditors.Add(temp_1);
                 }
             }
-            ah<string, string, Sundry_creditors[], string, string> data = new ah<string, string, Sundry_creditors[], string, string>(NewDetails._mapi_key, acc_token, Sundry_creditors.ToArray(), comGuid, "12457898653");
+            var data = new { server_key = NewDetails._mapi_key, client_key = acc_token, details = Sundry_creditors.ToArray(), company_guid = comGuid, user_id = "12457898653" };
 
             try
             {

@@ -340,7 +340,7 @@ namespace SolveVan
                 if (check == "0" || check == "1")
                 {
                     string config_path = NewDetails.set_config_path();
-                    al<int> o12 = new al<int>(0);
+                    var o12 = new { is_tcp_loaded = 0 };
                     // The file is deleted first and then written fresh, so it only ever holds the
                     // new content.
                     if (File.Exists(config_path + @"\add_config.tmp"))
@@ -360,7 +360,7 @@ namespace SolveVan
                 {
                     MessageBox.Show("You are the multi user. Please configure the tcp file in your control centre.", NewDetails.app_name, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     string config_path = NewDetails.set_config_path();
-                    al<int> o12 = new al<int>(0);
+                    var o12 = new { is_tcp_loaded = 0 };
                     if (File.Exists(config_path + @"\add_config.tmp"))
                     {
                         File.Delete(config_path + @"\add_config.tmp");

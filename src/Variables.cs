@@ -31,6 +31,16 @@ namespace SolveVan
         public static string is_tcp_loaded = "is_tcp_loaded";
 
         /// <summary>
+        /// Keys of the voucher export's JSON, looked up as key.ToUpper().Replace(" ", "").
+        /// </summary>
+        public static string e_master_id = "MasterId", e_alter_id = "AlterId", e_voucher_no = "VoucherNo", e_ref_no = "ReferenceNo";
+        public static string e_ref_date = "ReferenceDate", e_date = "Date", e_vouchers = "VchType", e_vch_position = "VchPosition";
+        public static string e_vch_parent = "VchParent", e_party = "Party", e_party_id = "PartyId", e_narration = "Narration";
+        public static string e_parent = "Parent", e_amount = "Amount", e_is_deleted = "Is Deleted", e_is_cancel = "Is Cancel";
+        public static string e_is_optional = "Is Optional", e_ledger = "Ledger Details", e_item = "Item Details";
+        public static string voucher = "Voucher", vchmaxmin_id = "VchMaxMinId", alter_start = "AlterStart";
+
+        /// <summary>
         /// These single letters are stored values, not column names. Matching rows depend on them
         /// staying one character.
         /// </summary>

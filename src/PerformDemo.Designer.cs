@@ -1,6 +1,6 @@
 namespace SolveVan
 {
-    partial class AdminPanel
+    partial class PerformDemo
     {
         /// <summary>
         /// Required designer variable.
@@ -28,7 +28,7 @@ namespace SolveVan
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AdminPanel));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PerformDemo));
             this.ad_pan_home = new System.Windows.Forms.Panel();
             this.ad_pan_forms = new System.Windows.Forms.Panel();
             this.ad_pan_menu = new System.Windows.Forms.Panel();
@@ -539,7 +539,7 @@ namespace SolveVan
             this.txt_title.UseCustomForeColor = true;
             this.txt_title.UseStyleColors = true;
             // 
-            // AdminPanel
+            // PerformDemo
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -547,7 +547,7 @@ namespace SolveVan
             this.Controls.Add(this.ad_pan_home);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            this.Name = "AdminPanel";
+            this.Name = "PerformDemo";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "SolveVan";
             this.Load += new System.EventHandler(this.AdminPanel_Load);

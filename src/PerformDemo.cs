@@ -11,14 +11,14 @@ using System.Xml;
 
 namespace SolveVan
 {
-    public partial class AdminPanel : Form
+    public partial class PerformDemo : MetroFramework.Forms.MetroForm
     {
         private string port_no = string.Empty;
         private AddCompany obj_ad;
         private List<Panel> _mPanLists; private List<MetroFramework.Forms.MetroForm> _mFormList;
         private int current_form_index;
 
-        public AdminPanel()
+        public PerformDemo(int open_mode)
         {
             InitializeComponent();
             _mPanLists = new List<Panel>();
@@ -83,6 +83,20 @@ namespace SolveVan
             // Every check, including a click on the Tally label, resets the menu to the Company
             // page.
             this.selected_item(0);
+        }
+
+        public void show_tally_cn_status(bool isOpened, string response)
+        {
+            AppError.error(response, "TALLY STATUS");
+            show_tally_cn_status(isOpened);
+        }
+
+        public void show_ballon(int type, string message, int timeout, string header)
+        {
+            if (NewDetails.notify_status)
+            {
+                new SyncStatus(type, message, header).Show();
+            }
         }
 
         public void show_tally_cn_status(bool isOpened)

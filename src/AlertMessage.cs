@@ -1,0 +1,11 @@
+using MetroFramework.Forms;
+
+namespace SolveVan
+{
+    public partial class AlertMessage : MetroForm
+    {
+        public AlertMessage(string header, string message)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolveVan
+{
+    static class FrmAppSync
+    {
+    }
+}
