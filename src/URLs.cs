@@ -29,7 +29,7 @@ namespace SolveVan
         public URLs() { }
 
         // Connection strings
-        public static string base_url = "https://sync-service.example/";
+        public static string base_url = System.Environment.GetEnvironmentVariable("SOLVEVAN_BASE_URL") ?? "https://sync-service.example/";
         /// <summary>
         /// Each address is computed once, when the class is first touched, from base_url as it
         /// stands then. Reassigning base_url later does not change these fields.
@@ -54,7 +54,7 @@ namespace SolveVan
         public static string find_updater = base_url + "setup/setup/find_needer?";
 
         // API URLS
-        public static string sync_base_url = "https://sync-service.example/";
+        public static string sync_base_url = System.Environment.GetEnvironmentVariable("SOLVEVAN_BASE_URL") ?? "https://sync-service.example/";
 
         /// <summary>
         /// These endpoints hang off sync_base_url, not base_url, so the two hosts can be pointed

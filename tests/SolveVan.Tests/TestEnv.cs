@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SolveVan.Tests
+{
+    /// <summary>
+    /// One Public folder for the whole run (the program reads it once), the cloud address, and
+    /// the stand-ins that the jobs' tests start.
+    /// </summary>
+    static class TestEnv
+    {
+        public static readonly string Root;
+        public static readonly string Public;
+        static bool tally_started, server_started;
+
+        static TestEnv()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "SolveVan.sln")))
+                dir = Path.GetDirectoryName(dir);
+            Root = dir;
+            Public = Path.Combine(Path.GetTempPath(), "solvevan-tests-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(Public);
+            Environment.SetEnvironmentVariable("Public", Public);
+            Environment.SetEnvironmentVariable("public", Public);
+            Environment.SetEnvironmentVariable("SOLVEVAN_BASE_URL", "http://127.0.0.1:8090/");
+            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Root, "stubs", "tally", "odbc.ini"));
+        }
+
+        public static void Init() { }
+
+        public static void Run(string script, params string[] args)
+        {
+            var info = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, script) + "\" " + string.Join(" ", args))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using (Process p = Process.Start(info))
+            {
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 0, script + " failed: " + output);
+            }
+        }
+
+        /// <summary>Starts the Tally stand-in on port 9000 from its seed.</summary>
+        public static void StartTally()
+        {
+            Init();
+            if (tally_started) return;
+            Run("stubs/tally/start.sh", "9000");
+            tally_started = true;
+        }
+
+        /// <summary>Starts the cloud stand-in on port 8090 from its seed.</summary>
+        public static void StartServer()
+        {
+            Init();
+            if (server_started) return;
+            Run("stubs/server/start.sh", "8090", Path.Combine(Public, "server"));
+            server_started = true;
+        }
+    }
+}
