@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using SolveVan.PostObjects;
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 
 namespace SolveVan
@@ -15,12 +16,15 @@ namespace SolveVan
     static class FrmAppSync
     {
         /// <summary>
-        /// Runs after a company's pull. company, guid and db_name open its database as DataTransfer
-        /// does; c_number is Tally's company number, which v1/company/check takes as master_id.
+        /// Runs after a company's pull, with the item Initiate took ("name ~ guid ~ from ~ to ~
+        /// number ~ books_from"). The database is the one InitCompany names from guid and name.
         /// </summary>
-        public static void upload(string company, string guid, string db_name, string c_number)
+        public static void upload(string item)
         {
+            string[] cpy = item.Replace(" ~ ", "=").Split('=');
+            string company = cpy[0], guid = cpy[1], c_number = cpy[4];
             DBManipulation m = new DBManipulation();
+            m.connectDB(company, guid, NewDetails.remove_special(guid + company.ToLower()));
             try
             {
                 JObject jCmp = new JObject();
@@ -31,19 +35,18 @@ namespace SolveVan
                 JObject jlst_id = new JObject();
                 jlst_id["access_token"] = NewDetails.admin_access();
                 jlst_id["company_id"] = go_to_server(URLs.get_company_id, jCmp)["id"];
-                m.connectDB(company, guid, db_name);
 
                 // Each kind sends what changed by its own alter id, then (is_vch_diff) what the
                 // vouchers after the service's newest voucher touched. Deletions go first and set
                 // has_deleted_vouchers; a ledger or item pass sets has_changes, so ledgers come before
                 // groups, and items before stock groups, categories and godowns, which then resend all.
-                string vch_id = last_id(URLs.lst_voucher_id, jlst_id), item_id = last_id(URLs.lst_stkitem_id, jlst_id);
+                string vch_id = last_id(URLs.lst_voucher_id, jlst_id);
                 post(URLs.post_delete, jlst_id, new PostDeleteObjects(m, last_id(URLs.lst_delete_id, jlst_id)).generate_post_delete());
                 post(URLs.post_ledger, jlst_id, new PostLedgerObjects(m, last_id(URLs.lst_ledger_id, jlst_id)).generate_post_ledgers(),
                     new PostLedgerObjects(m, vch_id, true).generate_post_ledgers(), Variables.has_deleted_vouchers ? new PostLedgerObjects(m, "DELETED").generate_post_ledgers() : new JArray());
                 post(URLs.post_group, jlst_id, new PostGroupObjects(m, last_id(URLs.lst_group_id, jlst_id)).generate_post_groups(),
                     new PostGroupObjects(m, vch_id, true).generate_post_groups());
-                post(URLs.post_stkitem, jlst_id, new PostStkItemObjects(m, item_id).generate_post_stkitem(),
+                post(URLs.post_stkitem, jlst_id, new PostStkItemObjects(m, last_id(URLs.lst_stkitem_id, jlst_id)).generate_post_stkitem(),
                     new PostStkItemObjects(m, vch_id, true).generate_post_stkitem(), Variables.has_deleted_vouchers ? new PostStkItemObjects(m, "DELETED").generate_post_stkitem() : new JArray());
                 post(URLs.post_stkgroup, jlst_id, new PostStkGroupObjects(m, last_id(URLs.lst_stkgroup_id, jlst_id)).generate_post_stkgroup(),
                     new PostStkGroupObjects(m, vch_id, true).generate_post_stkgroup());
@@ -51,17 +54,15 @@ namespace SolveVan
                     new PostStkCateObjects(m, vch_id, true).generate_post_stkcate());
                 post(URLs.post_godown, jlst_id, new PostGodownObjects(m, last_id(URLs.lst_godown_id, jlst_id)).generate_post_godowns(),
                     new PostGodownObjects(m, vch_id, true).generate_post_godowns());
-                // Godown stocks have no last_insert of their own: they follow the items and vouchers.
-                post(URLs.post_godown_stocks, jlst_id, new PostGodownStocksObjects(m, item_id).generate_post_godown_stocks(),
-                    new PostGodownStocksObjects(m, vch_id, true).generate_post_godown_stocks());
+                // Godown stocks, reports and voucher numbers have no resume point: each run sends them whole.
+                post(URLs.post_godown_stocks, jlst_id, new PostGodownStocksObjects(m, "0").generate_post_godown_stocks());
                 JArray vch_types = new PostVoucherTypeObjects(m, last_id(URLs.lst_vctype_id, jlst_id)).generate_post_vouchertype();
                 post(URLs.post_vchtyp, jlst_id, vch_types);
                 JArray vouchers;
                 for (int start = 0; (vouchers = new PostVoucherObjects(m, vch_id, start).generate_post_voucher()).Count > 0; start += NewDetails.transfer_limit)
                     post(URLs.post_voucher, jlst_id, vouchers);
                 post(URLs.post_report, jlst_id, new PostReportObjects(m).generate_post_report());
-                foreach (JToken vch_type in vch_types)
-                    post(URLs.post_voucher_number, jlst_id, new PostVoucherNumber(m, vch_id, company, vch_type["name"].ToString()).generate_post_vouchernumber());
+                post(URLs.post_voucher_number, jlst_id, vch_types.Select(t => new PostVoucherNumber(m, vch_id, company, t["name"].ToString()).generate_post_vouchernumber()).ToArray());
                 error("UPLOAD DONE", company);
             }
             catch (Exception e)
@@ -73,7 +74,7 @@ namespace SolveVan
                 // The builders only set these flags; a run clears them for the next one.
                 Variables.has_changes = false;
                 Variables.has_deleted_vouchers = false;
-                try { m.closeDB(); } catch (Exception) { }
+                m.closeDB();
             }
         }
 
