@@ -188,8 +188,8 @@ namespace SolveVan
                             {
                                 guid = com[1];
                             }
-                            smid = com[3];
-                            scid = com[2];
+                            smid = com[2];
+                            scid = com[3];
 
                             // The lookup key is encrypted the same way the worker encrypts it when
                             // it writes up_time, so the stored row can be matched.
@@ -347,8 +347,8 @@ namespace SolveVan
                     {
                        guid = com[1];
                     }
-                    smid = com[3];
-                    scid = com[2];
+                    smid = com[2];
+                    scid = GetCompanyId(comp);
                 }
                 /*Build Request */
                 var set_mod = new { rtok = set_random_token(10), mapi = NewDetails._mapi_key, atok = NewDetails.access_token(), guid = guid, type = type, mid = smid, pid = scid };
@@ -457,9 +457,11 @@ namespace SolveVan
                         receiptEntriesStatus = 0;
                         salesEntriesStatus = 0; sos_e = 0; sales_order_entries_status = 0; purchase_entries_status = 0; purchase_order_status = 0; receipt_status = 0;
 
-                        // Fetch order: sales orders, sales and receipts, then purchase orders,
-                        // purchases and payments. Each call sets the shared smid/scid again from
-                        // comp.
+                        // Fetch order: ledgers made on mobile, sales orders, sales and receipts,
+                        // then purchase orders, purchases and payments, then modified objects. Each
+                        // call sets the shared smid/scid again from comp.
+                        get_ledger_entries(comp);
+
                         sales_order_entries_status = get_sales_order(comp, "sales_order");
 
                         //Get sales 
@@ -477,7 +479,11 @@ namespace SolveVan
                         //Payments
                         receipt_status = get_receipts(comp, "payment");
 
-                            // Clears the Tally HTTP log once all six fetches are done.
+                        //Modified vouchers and ledgers
+                        get_mobified_object(comp, "vch");
+                        get_mobified_object(comp, "lgr");
+
+                            // Clears the Tally HTTP log once all fetches are done.
                             delete_log("TSReset");
                             // When tally_data_binder() is false, the XML files saved during import
                             // are read back so their REQUESTDATA can be handed to
@@ -486,7 +492,7 @@ namespace SolveVan
                             {
                                 if (NewDetails.secured_rpath != null && NewDetails.secured_rpath != "")
                                 {
-                                    modified_receipts = File.ReadAllText(NewDetails.secured_rpath);
+                                    receiptVoucherInsertResponse = File.ReadAllText(NewDetails.secured_rpath);
                                 }
                                 if (NewDetails.secured_ppath != null && NewDetails.secured_ppath != "")
                                 {
@@ -502,7 +508,7 @@ namespace SolveVan
                                 }
                                 if (NewDetails.secured_tppath != null && NewDetails.secured_tppath != "")
                                 {
-                                    receiptVoucherInsertResponse = File.ReadAllText(NewDetails.secured_tppath);
+                                    modified_receipts = File.ReadAllText(NewDetails.secured_tppath);
                                 }
                                 if (voucherTallyResponse != null && voucherTallyResponse != "")
                                 {
@@ -547,6 +553,7 @@ namespace SolveVan
                                     NewDetails.secured_spath = string.Empty;
                                     NewDetails.secured_tppath = string.Empty;
                                     NewDetails.secured_tspath = string.Empty;
+                                    NewDetails.secured_rpath = string.Empty;
                                 }
                             }
                             
@@ -622,8 +629,8 @@ namespace SolveVan
                     {
                         guid = com[1];
                     }
-                    smid = com[3];
-                    scid = com[2];
+                    smid = com[2];
+                    scid = GetCompanyId(comp);
                 }
                 var jA = new { rtok = set_random_token(10), mapi = NewDetails._mapi_key, atok = NewDetails.access_token(), guid = guid, type = "ledger", mid = smid, pid = scid };
                 string get_ent = go_to_server(URLs.get_entries, JsonConvert.SerializeObject(jA));
@@ -1302,6 +1309,7 @@ namespace SolveVan
             {
                 this.error("BFM sync started", "BFM sync");
                 t_tick = 0;
+                action_type = "timer";
                 this.start_sync(0);
             }
         }
@@ -1755,10 +1763,6 @@ namespace SolveVan
             this.bg_mobile_entries.WorkerSupportsCancellation = true;
             this.bg_mobile_entries.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bg_mobile_entries_DoWork);
             this.bg_mobile_entries.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bg_mobile_entries_RunWorkerCompleted);
-            // 
-            // tmr_mobile_entries
-            // 
-            this.tmr_mobile_entries.Tick += new System.EventHandler(this.timer1_Tick);
             // 
             // bg_starter
             // 

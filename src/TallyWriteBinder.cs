@@ -33,9 +33,6 @@ namespace SolveVan
             string toret = struct_request(so, po, rpt, p, s);
             string rpath = set_path();
             File.WriteAllText(rpath, toret);
-            // The path is recorded only after the write returns, so a failed write leaves the
-            // previous value in place.
-            NewDetails.secured_rpath = rpath;
             return rpath;
         }
 
@@ -95,7 +92,7 @@ namespace SolveVan
 
         /// <summary>
         /// Builds ENVELOPE &gt; HEADER, then BODY &gt; IMPORTDATA &gt; REQUESTDESC followed by the
-        /// data fragments.
+        /// data fragments in REQUESTDATA.
         /// </summary>
         public string struct_request(string so, string po, string rpt, string p, string s)
         {
@@ -115,8 +112,8 @@ namespace SolveVan
         string set_request_data(string so, string po, string rpt, string p, string s)
         {
             // Fragments are joined as-is in this order, so callers must pass well-formed XML.
-            string toret = so + po + rpt;
-            toret = toret + po + s;
+            string toret = open_tag("REQUESTDATA") + so + po + rpt;
+            toret = toret + p + s + close_tag("REQUESTDATA");
             return toret;
         }
 
