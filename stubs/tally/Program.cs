@@ -25,25 +25,29 @@ namespace TallyStub
             var db = new Db("DSN=" + (args.Length > 1 ? args[1] : "TallyODBC64_" + port));
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add("http://localhost:" + port + "/"); // same 127.0.0.1 socket, for a Host: localhost header
             listener.Start();
             Console.WriteLine("Tally stand-in listening on 127.0.0.1:" + port);
             while (true)
             {
                 var ctx = listener.GetContext();
-                string body, reply;
-                using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-                try { reply = Handle(db, body); }
+                string reply;
+                try { using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) reply = Handle(db, r.ReadToEnd()); }
                 catch (Exception e) { Console.Error.WriteLine(e); db.Reset(); reply = X.EmptyCollection(); }
-                var bytes = new UTF8Encoding(false).GetBytes(reply);
-                // The body ends when the connection closes (HTTP/1.0, no Content-Length): Mono's HttpWebRequest
-                // frees its connection slot only then when the caller never closes the response, as the program does.
-                ctx.Response.StatusCode = 200;
-                ctx.Response.ProtocolVersion = HttpVersion.Version10;
-                ctx.Response.KeepAlive = false;
-                ctx.Response.SendChunked = false;
-                ctx.Response.ContentType = "text/xml; charset=utf-8";
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
+                // No Content-Length and the connection closed after each reply: only then does Mono's
+                // HttpWebRequest free its connection slot when the caller never closes the response (the
+                // program never does), so more than two requests in a row can be made.
+                try
+                {
+                    var bytes = new UTF8Encoding(false).GetBytes(reply);
+                    ctx.Response.StatusCode = 200;
+                    ctx.Response.ProtocolVersion = HttpVersion.Version10;
+                    ctx.Response.KeepAlive = false;
+                    ctx.Response.ContentType = "text/xml; charset=utf-8";
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+                catch (Exception e) { Console.Error.WriteLine("reply not sent: " + e.Message); }
             }
         }
 
@@ -51,7 +55,10 @@ namespace TallyStub
         static string Handle(Db db, string body)
         {
             var q = Req.Parse(body);
-            if (q == null) return X.EmptyCollection();
+            if (q == null)
+                return Regex.IsMatch(body, @"<TALLYREQUEST>\s*Import", RegexOptions.IgnoreCase)
+                    ? X.Ser(new XElement("RESPONSE", X.F("LINEERROR", "The import request is not readable XML", "CREATED", "0", "LASTVCHID", "0", "ERRORS", "1")))
+                    : X.EmptyCollection();
             if (q.Header("TALLYREQUEST").IndexOf("Import", StringComparison.OrdinalIgnoreCase) >= 0) return Imports.Run(db, q);
             string id = q.Header("ID"), key = id != "" ? id : q.Text("REPORTNAME");
             if (q.Header("TYPE").Equals("FUNCTION", StringComparison.OrdinalIgnoreCase))

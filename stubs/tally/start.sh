@@ -12,15 +12,15 @@ EXE="$DIR/bin/Debug/net48/TallyStub.exe"
 mkdir -p "$RUN"
 # one start at a time on this machine (tests of several trees share MariaDB and the database)
 exec 9>"${TMPDIR:-/tmp}/tally-stand-in.lock"
-flock 9
+flock -w 60 9 || echo "start.sh: lock still held after 60 s, going on" >&2
 
 # 1. MariaDB (no systemd needed: init script, else mysqld_safe)
 if ! mysqladmin ping >/dev/null 2>&1; then
     [ -d /var/lib/mysql/mysql ] || mariadb-install-db --user=mysql >/dev/null
-    service mariadb start >/dev/null 2>&1 || true
+    service mariadb start >/dev/null 2>&1 9>&- || true
     if ! mysqladmin ping >/dev/null 2>&1; then
         mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld 2>/dev/null || true
-        (setsid mysqld_safe >/dev/null 2>&1 < /dev/null &)
+        (setsid mysqld_safe >/dev/null 2>&1 < /dev/null 9>&- &)
     fi
     for _ in $(seq 1 60); do mysqladmin ping >/dev/null 2>&1 && break; sleep 0.5; done
 fi
@@ -53,11 +53,12 @@ if [ ! -f "$EXE" ] || [ -n "$(find "$DIR" -maxdepth 1 \( -name '*.cs' -o -name '
 fi
 
 # 5. start in the background and wait until it answers
-nohup mono "$EXE" "$PORT" "TallyODBC64_$PORT" >"$RUN/tallystub-$PORT.log" 2>&1 < /dev/null &
+nohup mono "$EXE" "$PORT" "TallyODBC64_$PORT" >"$RUN/tallystub-$PORT.log" 2>&1 < /dev/null 9>&- &
 echo $! > "$RUN/tallystub-$PORT.pid"
 REQ='<ENVELOPE><HEADER><TALLYREQUEST>Export Data</TALLYREQUEST></HEADER><BODY><EXPORTDATA><REQUESTDESC><REPORTNAME>ListOfCompanies</REPORTNAME></REQUESTDESC></EXPORTDATA></BODY></ENVELOPE>'
 for _ in $(seq 1 60); do
-    if curl -s -m 2 --data-binary "$REQ" "http://127.0.0.1:$PORT/" 2>/dev/null | grep -q '^<ENVELOPE>'; then
+    if grep -q "listening on" "$RUN/tallystub-$PORT.log" &&
+       curl -s -m 2 --data-binary "$REQ" "http://127.0.0.1:$PORT/" 2>/dev/null | grep -q '^<ENVELOPE>'; then
         echo "Tally stand-in on 127.0.0.1:$PORT (pid $(cat "$RUN/tallystub-$PORT.pid")); export ODBCINI=$INI"
         exit 0
     fi
