@@ -29,8 +29,6 @@ namespace SolveVan.Tests
             Environment.SetEnvironmentVariable("public", Public);
             Environment.SetEnvironmentVariable("SOLVEVAN_BASE_URL", "http://127.0.0.1:8090/");
             Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Root, "stubs", "tally", "odbc.ini"));
-            // As Program.Main does before any request.
-            System.Net.ServicePointManager.DefaultConnectionLimit = int.MaxValue;
         }
 
         public static void Init() { }
