@@ -88,6 +88,7 @@ namespace SolveVan
                 foreach (var sos_obj in sos_array.Children<JObject>())
                 {
                     price_list = "";
+                    defaultStatus = "0"; defaultVchId = "0";
                     set_ledger_list(sos_obj["pid"].ToString(), sos_obj["name"].ToString());
                     if (ledger_list != null && ledger_list.Count() > 0)
                     {

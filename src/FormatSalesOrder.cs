@@ -102,6 +102,7 @@ namespace SolveVan
                 foreach (JObject sos_obj in sos_array.Children<JObject>())
                 {
                     price_list = "";
+                    defaultStatus = "0"; defaultVchId = "0";
                     var json = new ImportStatus();
 
                     this.set_ledger_list(sos_obj["pid"].ToString(), sos_obj["name"].ToString());
