@@ -217,13 +217,13 @@ namespace SolveVan
             inward_value_col.column = Variables.inward_value;
             inward_value_col.query = "ALTER TABLE " + Variables.tb_stock_category + " ADD COLUMN "
                                    + Variables.inward_value + " TEXT NOT NULL DEFAULT 0";
-            godown_quries.Add(inward_value_col);
+            stockcatgory_quries.Add(inward_value_col);
 
             Queries outward_value_col = new Queries();
             outward_value_col.column = Variables.outward_value;
             outward_value_col.query = "ALTER TABLE " + Variables.tb_stock_category + " ADD COLUMN "
                                    + Variables.outward_value + " TEXT NOT NULL DEFAULT 0";
-            godown_quries.Add(outward_value_col);
+            stockcatgory_quries.Add(outward_value_col);
         }
 
         /// <summary>
