@@ -33,6 +33,7 @@ namespace SolveVan
         string dt_split_format = "-";
         public string company_id = "NEW";
         public string local_company_id = string.Empty;
+        public string db_name = string.Empty;
         //----------------- String datatypes --------------------
 
         //--------------- List and Dictory declartions ---------
@@ -65,6 +66,7 @@ namespace SolveVan
             guid = split[1];
             formal = split[2];
             c_number = split[2];
+            db_name = NewDetails.remove_special(guid + company.ToLower());
             this.u_time = u_time;
             dcb = new DCBManipulation();
             helper = new CRHelper(NewDetails.generate_key());
@@ -273,6 +275,7 @@ namespace SolveVan
                                 _mColumns.Add(Variables.version, formatValues(helper.Encrypt(NewDetails.get_current_version())));
                                 _mColumns.Add(Variables.is_upadated, formatValues(helper.Encrypt("1")));
                                 _mColumns.Add(Variables.tz_info, formatValues(helper.Encrypt(setup_time(u_time))));
+                                _mColumns.Add(Variables.db_name, formatValues(helper.Encrypt(db_name)));
                                 //DA#24.1 Read Each Child nodes with their COMPANY INDEX --------------- END
 
                                 //DA#24.2 Checking in Ofle DB and insert update----------- START START
@@ -305,6 +308,8 @@ namespace SolveVan
                                     _mColumns.Add(Variables.master_id, formatValues(helper.Encrypt(read_from_xml_text(child, "COMPANYNUMBER"))));
                                     _mColumns.Add(Variables.c_time, formatValues(DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")));
                                     cmpStatus = dcb.insert(Variables.tb_company, _mColumns);
+                                    local_company_id = dcb.insert_id(Variables.tb_company);
+                                    dcb.update(Variables.tb_company, new Dictionary<string, string> { { Variables.unique_id, formatValues(helper.Encrypt(local_company_id)) } }, jCmp);
                                 }
                                 //DA#24.2 Checking in Ofle DB and insert update----------- START END
                             }
