@@ -19,19 +19,19 @@ namespace SolveVan
     {
         private string request = string.Empty;
         private string response = string.Empty;
-        private string company = string.Empty;
+        protected string company = string.Empty;
         private string guid = string.Empty;
         private string cid = string.Empty;
         private string responseFromTally = string.Empty;
         private string portNo = string.Empty;
 
         /// <summary>
-        /// vch_type is only ever "0" here, so sign_amt keeps amounts, sign_reverse_amt negates them
-        /// and UseWebRequest logs errors as Receipt.
+        /// vch_type is "0" for a receipt and "1" for a payment (FormatReceipt): with "0" sign_amt keeps
+        /// amounts, sign_reverse_amt negates them and UseWebRequest logs errors as Receipt.
         /// </summary>
         private string defaultStatus = "0";
         private string defaultVchId = "0";
-        private string vch_type = "0";
+        protected string vch_type = "0";
 
         public FormatLedger(string company, string guid, string cid)
         {
@@ -114,7 +114,7 @@ namespace SolveVan
         /// &lt;drive&gt;SolveVan\Entries\Receipts\&lt;guid&gt;\&lt;cid&gt;\&lt;yyyy&gt;\&lt;yyyyMMddHHmmss&gt;.xml,
         /// and the year folder is created if missing.
         /// </summary>
-        private string set_path()
+        protected string set_path()
         {
             string _mDrive = default_drive();
 
@@ -285,7 +285,7 @@ namespace SolveVan
         /// Gives the opposite sign to sign_amt. With vch_type "0", "250.00" becomes "-250.00". The
         /// minus is prefixed as text, so "-5" becomes "--5".
         /// </summary>
-        private string sign_reverse_amt(string amt)
+        protected string sign_reverse_amt(string amt)
         {
             if (vch_type == "1")
             {
@@ -301,7 +301,7 @@ namespace SolveVan
         /// Month, day and hour are not zero-padded, so the length varies. Month 1 with day 11 and
         /// month 11 with day 1 both give "111".
         /// </summary>
-        private string adgen(int type)
+        protected string adgen(int type)
         {
             return "MOB/" + (type == 0 ? "NEW" : "ADV") + "/" + DateTime.Now.ToString("yyMdHmss");
         }
@@ -310,7 +310,7 @@ namespace SolveVan
         /// Only the text after the first '#' is used: "A#B#C" gives "B". With vch_type "0",
         /// anything containing "cheque" becomes "Cheque/DD".
         /// </summary>
-        private string set_trans_type(string t_type)
+        protected string set_trans_type(string t_type)
         {
             if (t_type.Contains("#"))
             {
@@ -397,7 +397,7 @@ namespace SolveVan
         /// Input must be exactly "yyyy-MM-dd HH:mm:ss" (invariant culture), or ParseExact throws.
         /// Empty content gives an empty element.
         /// </summary>
-        private string single_date_tag(string tag, string content)
+        protected string single_date_tag(string tag, string content)
         {
             string trans = string.Empty;
             if (content != string.Empty)
@@ -407,7 +407,7 @@ namespace SolveVan
             return openTag(tag) + trans + closeTag(tag);
         }
 
-        private string single_date_cheque_tag(string tag, string content)
+        protected string single_date_cheque_tag(string tag, string content)
         {
             string trans = string.Empty;
             if (content != string.Empty)
@@ -420,7 +420,7 @@ namespace SolveVan
         /// <summary>
         /// Content is inserted raw, so callers must escape it first.
         /// </summary>
-        private string single_tag(string tag, string content)
+        protected string single_tag(string tag, string content)
         {
             return openTag(tag) + content + closeTag(tag);
         }
@@ -437,7 +437,7 @@ namespace SolveVan
                     "</REQUESTDESC>";
         }
 
-        private string set_header()
+        protected string set_header()
         {
             return "<HEADER>" +
                     "<TALLYREQUEST>Import Data</TALLYREQUEST>" +
@@ -448,12 +448,12 @@ namespace SolveVan
         /// Upper-cases attributes too: "ADDRESS.LIST TYPE=\"String\"" becomes ADDRESS.LIST
         /// TYPE="STRING".
         /// </summary>
-        private string openTag(string element)
+        protected string openTag(string element)
         {
             return "<" + element.ToUpper().ToString() + ">";
         }
 
-        private string closeTag(string element)
+        protected string closeTag(string element)
         {
             return "</" + element.ToUpper().ToString() + ">";
         }
@@ -462,7 +462,7 @@ namespace SolveVan
         /// A null XmlResolver stops DTDs and external entities from being fetched. A reply that is
         /// not XML makes LoadXml throw, and that ends send_ledger.
         /// </summary>
-        private string xmlResponse(string parse_string)
+        protected string xmlResponse(string parse_string)
         {
             responseFromTally = UseWebRequest(parse_string, false);
             string xmlRes = responseFromTally;
@@ -529,7 +529,7 @@ namespace SolveVan
             return importXml;
         }
 
-        private void delete_log(string task)
+        protected void delete_log(string task)
         {
             UseDeleteRequest(task, TallyXmlRequest.clear_tallyhttp_log(), false);
         }
