@@ -58,10 +58,16 @@ namespace SolveVan
         }
 
         /// <summary>
-        /// * Hook for filling in the host configuration; currently does nothing.
+        /// * Fills in the host configuration: operating system, architecture, processor, RAM and
+        /// * host type.
         /// </summary>
         private void configure()
         {
+            ab_lbl_os_name.Text = Environment.OSVersion.VersionString;
+            ab_lbl_arch_name.Text = NewDetails.get_osv() + " bit";
+            ab_lbl_pro_name.Text = Environment.ProcessorCount + " Core(s)";
+            ab_lbl_ram_size.Text = ram_in_gb(new Microsoft.VisualBasic.Devices.ComputerInfo().TotalPhysicalMemory / 1024);
+            ab_lbl_type_name.Text = who();
         }
 
         /// <summary>

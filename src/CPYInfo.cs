@@ -260,13 +260,7 @@ namespace SolveVan
 
         private void restart_info()
         {
-            ProcessStartInfo Info = new ProcessStartInfo();
-            Info.Arguments = "/C ping 127.0.0.1 -n 2 && \"" + Application.ExecutablePath + "\"";
-            Info.WindowStyle = ProcessWindowStyle.Hidden;
-            Info.CreateNoWindow = true;
-            Info.FileName = "cmd.exe";
-            Process.Start(Info);
-            Application.Exit();
+            Program.restart();
         }
 
         private void error(string msg, string content)

@@ -318,6 +318,8 @@ namespace SolveVan
         }
         private void set_directory_control(string dirpath)
         {
+            // Directory permission entries exist only on Windows; elsewhere the call throws.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             DirectoryInfo directoryInfo = new DirectoryInfo(dirpath);
             DirectorySecurity accessControl = directoryInfo.GetAccessControl();
             SecurityIdentifier everyoneSecurityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);

@@ -294,6 +294,8 @@ namespace SolveVan
 
         private void set_directory_control(string dirpath)
         {
+            // Directory permission entries exist only on Windows; elsewhere the call throws.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             DirectoryInfo this_DirectoryInfo = new DirectoryInfo(dirpath);
             DirectorySecurity dSecurity = this_DirectoryInfo.GetAccessControl();
             dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));

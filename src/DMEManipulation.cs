@@ -417,6 +417,8 @@ namespace SolveVan
 
         private void set_directory_control(String dirpath)
         {
+            // Directory permission entries exist only on Windows; elsewhere the call throws.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             DirectoryInfo di = new DirectoryInfo(dirpath);
 
             DirectorySecurity ds = di.GetAccessControl();       

@@ -46,7 +46,7 @@ namespace SolveVan
             Application.Exit();
         }
 
-        private string check_validity()
+        internal static string check_validity()
         {
             var p = new { rtok = NewDetails.setRandomToken(10), mapi = NewDetails._mapi_key, atok = NewDetails.admin_access() };
 
@@ -68,7 +68,7 @@ namespace SolveVan
             return "0";
         }
 
-        private string go_to_server(string url, string parse_me)
+        internal static string go_to_server(string url, string parse_me)
         {
             try
             {

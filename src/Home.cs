@@ -206,6 +206,8 @@ namespace SolveVan
         }
         private void set_directory_control(string dirpath)
         {
+            // Directory permission entries exist only on Windows; elsewhere the call throws.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             DirectoryInfo dInfo = new DirectoryInfo(dirpath);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
             dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));

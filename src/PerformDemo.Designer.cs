@@ -524,6 +524,7 @@ namespace SolveVan
             this.pictureBox2.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             this.pictureBox2.TabIndex = 2;
             this.pictureBox2.TabStop = false;
+            this.pictureBox2.Click += new System.EventHandler(this.pictureBox2_Click);
             // 
             // txt_title
             // 
@@ -551,6 +552,7 @@ namespace SolveVan
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "SolveVan";
             this.Load += new System.EventHandler(this.AdminPanel_Load);
+            this.Shown += new System.EventHandler(this.PerformDemo_Shown);
             this.ad_pan_home.ResumeLayout(false);
             this.ad_pan_menu.ResumeLayout(false);
             this.ad_pan_menu.PerformLayout();

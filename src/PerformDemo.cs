@@ -8,6 +8,7 @@ using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Xml;
+using System.Globalization;
 
 namespace SolveVan
 {
@@ -23,6 +24,24 @@ namespace SolveVan
             InitializeComponent();
             _mPanLists = new List<Panel>();
             _mFormList = new List<MetroFramework.Forms.MetroForm>();
+        }
+
+        /// <summary>
+        /// Asks the validity service as Expiry does. Unless its reply gives a date after today the
+        /// Expiry screen opens, and it hides this window.
+        /// </summary>
+        private void PerformDemo_Shown(object sender, EventArgs e)
+        {
+            string reply = Expiry.check_validity();
+            JObject valid = reply.StartsWith("{") ? JObject.Parse(reply) : new JObject();
+            DateTime till;
+            if (!(valid["status"]?.ToString() == "1" && DateTime.TryParseExact(valid["date"]?.ToString(), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out till) && till > DateTime.Today))
+                new Expiry(this).Show();
+        }
+
+        private void pictureBox2_Click(object sender, EventArgs e)
+        {
+            Application.Exit();
         }
 
         private void ad_pic_minimize_Click(object sender, EventArgs e)
@@ -44,6 +63,11 @@ namespace SolveVan
             _mPanLists.Add(ad_pan_msync);
             _mPanLists.Add(ad_pan_update);
             _mPanLists.Add(ad_pan_logout);
+            // The pages in the same order; Logout has none.
+            _mFormList.Add(new AddCompany(this));
+            _mFormList.Add(new TallySettings());
+            _mFormList.Add(new MobileSync(this));
+            _mFormList.Add(new Update(this));
             set_user_name();
             set_visual_time();
             ConnectTally(false);
@@ -285,6 +309,13 @@ namespace SolveVan
                 {
                     this.current_form_index = pos;
                     var _form = _mFormList[i];
+                    // The Update window stands on its own in a corner of the screen and hides
+                    // this one while it checks for an update.
+                    if (_form is Update)
+                    {
+                        _form.Show();
+                        continue;
+                    }
                     // A Form must stop being top-level before it can be added to another control's
                     // Controls collection.
                     _form.TopLevel = false;

@@ -88,30 +88,14 @@ namespace SolveVan
                 else
                 {
                     MessageBox.Show("We could not fetch the tcp file. Please restart this app.", NewDetails.app_name, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    // A hidden cmd pings localhost twice, a delay of about one second, and then
-                    // relaunches this executable, giving the current process time to exit first.
-                    Process.Start(new ProcessStartInfo()
-                    {
-                        Arguments = "/C ping 127.0.0.1 -n 2 && \"" + Application.ExecutablePath + "\"",
-                        WindowStyle = ProcessWindowStyle.Hidden,
-                        CreateNoWindow = true,
-                        FileName = "cmd.exe"
-                    });
-                    Application.Exit();
+                    Program.restart();
                 }
             }
             catch (Exception aa)
             {
                 Error.error("TCP LOAD Error noted while create tcp file : " + aa.ToString());
                 MessageBox.Show("We could not fetch the tcp file. Please restart this app.", NewDetails.app_name, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(new ProcessStartInfo()
-                {
-                    Arguments = "/C ping 127.0.0.1 -n 2 && \"" + Application.ExecutablePath + "\"",
-                    WindowStyle = ProcessWindowStyle.Hidden,
-                    CreateNoWindow = true,
-                    FileName = "cmd.exe"
-                });
-                Application.Exit();
+                Program.restart();
             }
         }
 

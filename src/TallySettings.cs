@@ -275,19 +275,8 @@ namespace SolveVan
             {
                 if (MessageBox.Show("New details has been added successfully.", "Updated!", MessageBoxButtons.OK, MessageBoxIcon.Information) == DialogResult.OK)
                 {
-                    // The restart goes through a hidden cmd.exe: ping with -n 2 waits about a
-                    // second so this instance can exit before the new one starts. The executable
-                    // path is quoted so spaces in it survive.
-                    Process.Start(new ProcessStartInfo
-                    {
-                        Arguments = "/C ping 127.0.0.1 -n 2 && \"" + Application.ExecutablePath + "\"",
-                        WindowStyle = ProcessWindowStyle.Hidden,
-                        CreateNoWindow = true,
-                        FileName = "cmd.exe"
-                    });
-                    // Exit runs only after the user dismisses the success box with OK, so the
-                    // relaunch is already queued when this process ends.
-                    Application.Exit();
+                    // The restart runs only after the user dismisses the success box with OK.
+                    Program.restart();
 
                 }
             }

@@ -371,6 +371,8 @@ namespace SolveVan
         }
         private void set_file_rights(string dirfile)
         {
+            // Directory permission entries exist only on Windows; elsewhere the call throws.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             var dInfo = new DirectoryInfo(dirfile);
             var dSecurity = dInfo.GetAccessControl();
             dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
