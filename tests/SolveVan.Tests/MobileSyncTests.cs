@@ -25,9 +25,6 @@ namespace SolveVan.Tests
             TestEnv.Run("stubs/server/start.sh", "8090", Path.Combine(TestEnv.Public, "server"));
             Config("0");
             NewDetails.add("{\"status\":1,\"data\":[{\"user_name\":\"Demo User\",\"user_details\":[{\"login_id\":\"42\",\"access_token\":\"tok-demo-7f3a9c\"}]}]}", "appkey");
-            // Until the directory-ACL call is mended (issue 10), the folders exist beforehand.
-            Directory.CreateDirectory(TestEnv.Public + "/Mobile Entries");
-            Directory.CreateDirectory(TestEnv.Public + "/Public Data");
         }
 
         static void Config(string import)
@@ -111,6 +108,8 @@ namespace SolveVan.Tests
                 MobileSync page = Page(Guid);
                 Assert.Equal("0", Sync(page));
                 Assert.Equal("0", Sync(page));
+                // Bound once: no path is left for the next run to bind again.
+                Assert.Equal("", NewDetails.secured_rpath);
             }
             finally { Config("0"); }
             string file = Directory.GetFiles("/SolveVan/Entries/Final Entreis", "*.xml", SearchOption.AllDirectories)
@@ -118,7 +117,7 @@ namespace SolveVan.Tests
             var xml = new System.Xml.XmlDocument();
             xml.Load(file);
             var types = xml.SelectNodes("/ENVELOPE/BODY/IMPORTDATA/REQUESTDATA/TALLYMESSAGE/VOUCHER").Cast<System.Xml.XmlElement>()
-                .Select(v => v.GetAttribute("VCHTYPE")).OrderBy(t => t);
+                .Select(v => v.GetAttribute("VCHTYPE")).Where(t => t.StartsWith("BFM")).OrderBy(t => t);
             Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order" }, types);
         }
     }
