@@ -88,9 +88,8 @@ namespace SolveVan
         /// </summary>
         private static void post(string url, JObject jlst_id, params JArray[] parts)
         {
-            JArray records = new JArray();
-            foreach (JArray part in parts)
-                records.Merge(part);
+            // A record two passes both picked is sent once.
+            JArray records = new JArray(parts.SelectMany(part => part).Distinct(JToken.EqualityComparer));
             if (records.Count == 0)
                 return;
             JObject jresult = new JObject();
