@@ -30,7 +30,6 @@ namespace SolveVan.Tests
                 JsonConvert.SerializeObject(new { username = "demo@example.com", password = "demo123", build_no = NewDetails.version }));
             NewDetails.add(reply, "appkey");
             NewDetails.add(JsonConvert.SerializeObject(new { port = "9000", localhost = "127.0.0.1", import = import }), "config");
-            Directory.CreateDirectory(Path.Combine(TestEnv.Public, "Public Data")); // until branch ui's ACL fix lands
             Get_sqlitedb.get_sqlitedb(NewDetails.admin_access());
         }
 
