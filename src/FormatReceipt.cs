@@ -42,7 +42,17 @@ namespace SolveVan
             }
             if (msg_value != "")
             {
-                NewDetails.secured_rpath = set_path();
+                if (NewDetails.secured_rpath == "")
+                {
+                    NewDetails.secured_rpath = set_path();
+                }
+                else
+                {
+                    // Receipts and payments of one run share the file: the earlier entries stay.
+                    string earlier = File.ReadAllText(NewDetails.secured_rpath);
+                    int start = earlier.IndexOf("<REQUESTDATA>") + "<REQUESTDATA>".Length;
+                    msg_value = earlier.Substring(start, earlier.IndexOf("</REQUESTDATA>") - start) + msg_value;
+                }
                 File.WriteAllText(NewDetails.secured_rpath, envelope(msg_value));
             }
             delete_log("TSReset");

@@ -117,8 +117,8 @@ namespace SolveVan.Tests
             var xml = new System.Xml.XmlDocument();
             xml.Load(file);
             var types = xml.SelectNodes("/ENVELOPE/BODY/IMPORTDATA/REQUESTDATA/TALLYMESSAGE/VOUCHER").Cast<System.Xml.XmlElement>()
-                .Select(v => v.GetAttribute("VCHTYPE")).Where(t => t.StartsWith("BFM")).OrderBy(t => t);
-            Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order" }, types);
+                .Select(v => v.GetAttribute("VCHTYPE")).OrderBy(t => t);
+            Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order", "Payment", "Receipt" }, types);
         }
     }
 }
