@@ -363,7 +363,7 @@ namespace SolveVan
             // 10, the result is 200 * 0.10 = 20. If either value is empty or "0", the result is
             // "0".
             string d_rate = "0";
-            string t_rate = NewDetails.remove_multi_currency(read_from_xml_text(xn_stock, rate));
+            string t_rate = NewDetails.split(NewDetails.remove_multi_currency(read_from_xml_text(xn_stock, rate)), '/', 0);
             if (t_rate == "")
                 t_rate = "0";
             string discount = read_from_xml_text(xn_stock, dis_rate);

@@ -152,6 +152,8 @@ INSERT INTO vch_item (id,vch_id,item,qty,actual_qty,rate,amount,inward) VALUES
  (10,513,'Bolt',1000,1000,2,-2000,1),
  (11,514,'Widget',8,8,100,800,0),
  (12,515,'Gadget',10,10,150,-1500,1);
+-- one line sold at a discount
+UPDATE vch_item SET discount = 10 WHERE id = 2;
 
 INSERT INTO vch_batch (item_id,godown,qty,actual_qty,amount,order_no,tracking_no,due_date) VALUES
  (1,'Main Location',10,10,1000,'','',''),

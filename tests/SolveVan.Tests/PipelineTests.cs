@@ -60,6 +60,8 @@ namespace SolveVan.Tests
                 Variables.tb_item, Variables.tb_groups, Variables.tb_ledger, Variables.tb_vouchers, Variables.tb_report_12 })
                 Assert.True(db.get_row_count("SELECT COUNT(*) FROM " + table) > 0, table + " is empty");
             Assert.Equal(db.find_aggregate(Variables.tb_vouchers, Variables.alter_id, Variables.int_, Variables.ag_max), vch_alter);
+            // every inventory line, the discounted one among them
+            Assert.Equal(12, db.get_row_count("SELECT COUNT(*) FROM " + Variables.tb_voucher_items));
 
             // a stock-category table from before its inward/outward value columns
             db.execute_non_query("DROP TABLE " + Variables.tb_stock_category);
