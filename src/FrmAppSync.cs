@@ -17,14 +17,14 @@ namespace SolveVan
     {
         /// <summary>
         /// Runs after a company's pull, with the item Initiate took ("name ~ guid ~ from ~ to ~
-        /// number ~ books_from"). The database is the one InitCompany names from guid and name.
+        /// number ~ books_from"). The database is the one InitCompany names for that item.
         /// </summary>
         public static void upload(string item)
         {
             string[] cpy = item.Replace(" ~ ", "=").Split('=');
             string company = cpy[0], guid = cpy[1], c_number = cpy[4];
             DBManipulation m = new DBManipulation();
-            m.connectDB(company, guid, NewDetails.remove_special(guid + company.ToLower()));
+            m.connectDB(company, guid, new InitCompany(null, null, item, null).db_name);
             try
             {
                 JObject jCmp = new JObject();

@@ -43,7 +43,7 @@ namespace SolveVan.Tests
             NewDetails.transfer_limit = 4; // vouchers go in pages
             PullAndUpload();
             var db = new DBManipulation();
-            db.connectDB("Demo Co", Guid, NewDetails.remove_special(Guid + "demo co"));
+            db.connectDB("Demo Co", Guid, new InitCompany(null, null, Item, null).db_name);
             foreach (var kind in new[] { new[] { "ledger", Variables.tb_ledger }, new[] { "ledger_group", Variables.tb_groups }, new[] { "voucher_type", Variables.tb_voucher_type },
                 new[] { "stock_category", Variables.tb_stock_category }, new[] { "item_group", Variables.tb_item_group }, new[] { "stock_item", Variables.tb_item },
                 new[] { "godown", Variables.tb_temp_godowns }, new[] { "voucher", Variables.tb_vouchers }, new[] { "godown_stocks", Variables.tb_godown_stock } })
