@@ -71,16 +71,18 @@ namespace SolveVan.Tests
             using (var con = new OdbcConnection("DSN=TallyODBC64_9000"))
             {
                 con.Open();
-                foreach (string delete in new[] { "DELETE FROM vch_ledger WHERE vch_id = 508", "DELETE FROM vch WHERE master_id = 508" })
-                    new OdbcCommand(delete, con).ExecuteNonQuery();
+                foreach (string delete in new[] { "vch_bill WHERE line_id IN (SELECT id FROM vch_ledger WHERE vch_id = 511)", "vch_batch WHERE item_id IN (SELECT id FROM vch_item WHERE vch_id = 511)",
+                    "vch_item WHERE vch_id = 511", "vch_ledger WHERE vch_id = 511", "vch WHERE master_id = 511" })
+                    new OdbcCommand("DELETE FROM " + delete, con).ExecuteNonQuery();
             }
             PullAndUpload();
-            // Changed only: the new voucher, the deletion, the ledgers both touched (Sharma Stores,
-            // Sales Account; Rent, Cash) and the item (Gadget). Groups go whole, and once.
+            // Changed only: the new sale, the deleted credit note, the ledgers (Sharma Stores, and
+            // ABC Traders, CGST, SGST, Sales Account) and items (Gadget, Widget) they touched.
+            // Groups go whole, and once.
             var log = Stored("log").Skip(sent).ToDictionary(e => (string)e["kind"], e => (int)e["count"]);
-            Assert.Equal(new[] { 1, 1, 4, 1, Stored("ledger_group").Count }, new[] { "voucher", "delete", "ledger", "stock_item", "ledger_group" }.Select(k => log[k]));
+            Assert.Equal(new[] { 1, 1, 5, 2, Stored("ledger_group").Count }, new[] { "voucher", "delete", "ledger", "stock_item", "ledger_group" }.Select(k => log[k]));
             Assert.Equal("Sharma Stores", (string)Stored("voucher").Last()["name"]);
-            Assert.Equal("508", (string)Stored("delete").Single()["master_id"]);
+            Assert.Equal("511", (string)Stored("delete").Single()["master_id"]);
             Assert.False(Variables.has_changes || Variables.has_deleted_vouchers);
         }
     }
