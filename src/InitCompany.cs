@@ -115,7 +115,7 @@ namespace SolveVan
        } //DA4 public side method to access Company informations ---- END
 
         //DA5 Invocking Server request controller - main process --------- START
-        private string go_to_server(string url, string parse_me)
+        internal string go_to_server(string url, string parse_me)
         {
             try
             {
