@@ -87,7 +87,9 @@ namespace SolveVan
             dcb.connectDB("companies");
             dcb.create_table(DBTable.companies);
             string[] cols = { Variables.company_name, Variables.guid, Variables.from_date, Variables.books_to, Variables.master_id, Variables.books_from };
-            using (SQLiteDataReader row = dcb.execute_query("SELECT " + string.Join(", ", cols) + " FROM " + Variables.tb_company))
+            // Read as text, as Home does: the dates sit in NUMERIC columns, which would not give the
+            // encrypted text back.
+            using (SQLiteDataReader row = dcb.execute_query("SELECT " + string.Join(", ", Array.ConvertAll(cols, c => "CAST(" + c + " AS TEXT) AS " + c)) + " FROM " + Variables.tb_company))
             {
                 // Rows past NewDetails.def_count are left out, as MobileSync does.
                 while (row.Read() && row.StepCount <= NewDetails.def_count)

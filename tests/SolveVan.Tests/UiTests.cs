@@ -37,17 +37,13 @@ namespace SolveVan.Tests
         {
             Ui(() =>
             {
-                PerformDemo demo = SignIn();
-                Until(() => Open<Expiry>() != null);
-                // Behind the validity check: the test itself shows the window again.
-                Open<Expiry>().Hide();
-                demo.Show();
+                Assert.IsType<AddCompany>(Page(0));
+                PerformDemo demo = Open<PerformDemo>();
                 Panel pages = Get<Panel>(demo, "ad_pan_forms");
-                Type[] expected = { typeof(AddCompany), typeof(TallySettings), typeof(MobileSync) };
-                for (int i = 0; i < expected.Length; i++)
+                foreach (var page in new[] { Tuple.Create(1, typeof(TallySettings)), Tuple.Create(2, typeof(MobileSync)) })
                 {
-                    Call(demo, "selected_item", i);
-                    Assert.IsType(expected[i], pages.Controls.Cast<Control>().Single());
+                    Call(demo, "selected_item", page.Item1);
+                    Assert.IsType(page.Item2, pages.Controls.Cast<Control>().Single());
                 }
                 Call(demo, "pic_support_Click", null, EventArgs.Empty);
                 Assert.EndsWith(" GB", Get<Label>(pages.Controls.OfType<InfoAbout>().Single(), "ab_lbl_ram_size").Text);
@@ -79,9 +75,11 @@ namespace SolveVan.Tests
                 Process.Start("python3", "-c \"import zipfile; zipfile.ZipFile('" + TestEnv.Public + "/Tallykit/TCP.zip','w').writestr('TCP/Tally.tcp','')\"").WaitForExit();
                 Form wizard = Program.first_form();
                 wizard.Show();
-                Answer(DialogResult.Yes);
-                Call(wizard, "btn_copy_Click", null, EventArgs.Empty);
-                Call(wizard, "btn_next_Click", null, EventArgs.Empty);
+                using (Answer(DialogResult.Yes))
+                {
+                    Call(wizard, "btn_copy_Click", null, EventArgs.Empty);
+                    Call(wizard, "btn_next_Click", null, EventArgs.Empty);
+                }
                 Until(() => Open<Finish>() != null);
                 Assert.IsType<Splash>(Program.first_form());
 
@@ -99,14 +97,69 @@ namespace SolveVan.Tests
             Ui(() =>
             {
                 string restarted = FakeMono();
-                var settings = new TallySettings();
-                settings.Show();
+                Func<bool> exited = ExitCancelled();
+                TallySettings settings = (TallySettings)Page(1);
                 Get<TextBox>(settings, "txt_interval").Text = "30";
-                Answer(DialogResult.OK);
-                Call(settings, "PictureBox1_Click", null, EventArgs.Empty);
+                using (Answer(DialogResult.OK))
+                    Call(settings, "PictureBox1_Click", null, EventArgs.Empty);
+                Assert.True(exited());
                 Until(() => File.Exists(restarted));
                 Assert.Contains(Application.ExecutablePath, File.ReadAllText(restarted));
                 Assert.Equal("30", (string)JObject.Parse(NewDetails.remove(File.ReadAllText(TestEnv.Public + "/.appdata/.config.txt")))["intervel"]);
+            });
+        }
+
+        [Fact]
+        public void A_Tally_company_added_on_the_Company_page_is_pulled_with_its_progress_shown_and_again_on_the_resync()
+        {
+            TestEnv.StartTally();
+            Ui(() =>
+            {
+                var progress = new System.Collections.Generic.List<string>();
+                AddCompany page = Added(progress);
+                Assert.Equal(new object[] { "Demo Co (10000)" }, Get<ListBox>(page, "lst_added").Items.Cast<object>());
+                Assert.Contains(progress, p => p.StartsWith("Current process is : ") && p.EndsWith(" of 17"));
+                Assert.NotEmpty(Directory.GetFiles(CompanyDir, "*.db"));
+
+                progress.Clear();
+                Call(page, "tmr_resync_Tick", null, EventArgs.Empty);
+                Until(() => !page.bg_cpy_add.IsBusy, 600);
+                Assert.Contains(progress, p => p.EndsWith(" of 17"));
+            });
+        }
+
+        [Fact]
+        public void Remove_shown_by_the_config_takes_the_company_out_of_the_registry_its_database_and_the_service()
+        {
+            TestEnv.StartTally();
+            Ui(() =>
+            {
+                NewDetails.add("{\"port\":\"9000\",\"localhost\":\"localhost\",\"import\":\"0\",\"intervel\":\"15\",\"remove_button\":\"1\"}", "config");
+                AddCompany page = Added();
+                Assert.True(Get<Button>(page, "btn_remove").Visible);
+                Get<ListBox>(page, "lst_added").SelectedIndex = 0;
+                using (Answer(DialogResult.Yes))
+                    Call(page, "btn_remove_Click", null, EventArgs.Empty);
+                Assert.Empty(Get<ListBox>(page, "lst_added").Items);
+                Assert.False(Directory.Exists(CompanyDir));
+                Assert.Empty(JObject.Parse(File.ReadAllText(TestEnv.Public + "/server/state.json"))["companies"]);
+            });
+        }
+
+        [Fact]
+        public void A_new_period_chosen_in_CPYInfo_is_stored_and_the_program_restarts_to_pull_it_afresh()
+        {
+            TestEnv.StartTally();
+            Ui(() =>
+            {
+                string restarted = FakeMono();
+                ExitCancelled();
+                AddCompany page = Added();
+                Get<ListBox>(page, "lst_added").SelectedIndex = 0;
+                using (Answer(DialogResult.Yes, f => { ZoneAndAdd(f); f.Close(); }))
+                    Call(page, "btn_edit_Click", null, EventArgs.Empty);
+                Until(() => File.Exists(restarted));
+                Assert.Empty(Directory.GetFiles(CompanyDir, "*.db"));
             });
         }
 
@@ -126,6 +179,60 @@ namespace SolveVan.Tests
             Get<TextBox>(home, "txt_pass").Text = "demo123";
             Call(home, "click_for_log");
             return Application.OpenForms.OfType<PerformDemo>().Single();
+        }
+
+        /// <summary>
+        /// The main window's page at the menu index, once the window is shown again behind the
+        /// validity check by the test's own call.
+        /// </summary>
+        static Form Page(int index)
+        {
+            PerformDemo demo = SignIn();
+            Until(() => Open<Expiry>() != null);
+            Open<Expiry>().Hide();
+            demo.Show();
+            Call(demo, "selected_item", index);
+            return (Form)Get<Panel>(demo, "ad_pan_forms").Controls[0];
+        }
+
+        static readonly string CompanyDir = TestEnv.Public + "/Public Data/data/42/6f1d2c3b111122223333444455556666";
+
+        /// <summary>
+        /// The Company page with the stand-in's Demo Co added as a user adds it: selected, Add,
+        /// a time zone picked and Add in SyncConfigDialog, and the pull waited for.
+        /// </summary>
+        static AddCompany Added(System.Collections.Generic.List<string> progress = null)
+        {
+            AddCompany page = (AddCompany)Page(0);
+            Get<ListBox>(page, "lst_tally").SelectedItem = "Demo Co";
+            page.bg_cpy_add.ProgressChanged += (s, e) => progress?.Add(Get<Label>(Get<ProcessDialog>(page, "process"), "lbl_status_indicator").Text);
+            using (Answer(DialogResult.OK, ZoneAndAdd))
+                Call(page, "btn_add_Click", null, EventArgs.Empty);
+            Until(() => !page.bg_cpy_add.IsBusy, 600);
+            return page;
+        }
+
+        /// <summary>
+        /// In SyncConfigDialog or CPYInfo: picks a time zone (Mono's local one here, Etc/UTC, is
+        /// not in the list, so none is preselected) and clicks Add.
+        /// </summary>
+        static void ZoneAndAdd(Form dialog)
+        {
+            Get<ComboBox>(dialog, "cmb_timezone").SelectedItem = "Asia/Kolkata";
+            Call(dialog, "Lbl_sync_add_Click", null, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A first form that cancels the program's Application.Exit, which would otherwise close
+        /// every form and leave a quit message for the next modal loop; it tells whether it came.
+        /// </summary>
+        static Func<bool> ExitCancelled()
+        {
+            bool exited = false;
+            var first = new Form();
+            first.FormClosing += (s, e) => e.Cancel = exited = e.CloseReason == CloseReason.ApplicationExitCall;
+            first.Show();
+            return () => exited;
         }
 
         /// <summary>
@@ -151,7 +258,6 @@ namespace SolveVan.Tests
         /// </summary>
         static void Ui(Action body)
         {
-            Console.WriteLine("thread " + Thread.CurrentThread.ManagedThreadId + " " + Thread.CurrentThread.GetApartmentState());
             try { body(); }
             finally
             {
@@ -172,17 +278,20 @@ namespace SolveVan.Tests
         }
 
         /// <summary>
-        /// Answers each message box that opens with the given button.
+        /// Until disposed, answers each message box that opens with the given button and hands
+        /// other dialogs to act.
         /// </summary>
-        static void Answer(DialogResult button)
+        static IDisposable Answer(DialogResult button, Action<Form> act = null)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            var acted = new System.Collections.Generic.HashSet<Form>();
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
-                    f.DialogResult = button;
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                    if (f.GetType().Name == "MessageBoxForm") f.DialogResult = button; else if (act != null && acted.Add(f)) f.BeginInvoke(act, f);
             };
             timer.Start();
+            return timer;
         }
 
         static T Open<T>() where T : Form
