@@ -11,8 +11,8 @@ using Xunit;
 namespace SolveVan.Tests
 {
     /// <summary>
-    /// The windows' jobs under Mono, driven through their own handlers on an STA thread, with the
-    /// message boxes they open answered as a user would.
+    /// The windows' jobs under Mono, driven through their own handlers, with the message boxes
+    /// and dialogs they open answered as a user would.
     /// </summary>
     public class UiTests
     {
@@ -254,16 +254,28 @@ namespace SolveVan.Tests
         /// <summary>
         /// Runs body, then closes the forms it left. Under Mono every worker reports back to the
         /// one thread that first made a WinForms synchronization context, so all run on the test
-        /// thread.
+        /// thread. A message box nobody answers within seconds fails the test instead of hanging it.
         /// </summary>
         static void Ui(Action body)
         {
+            var stuck = new System.Collections.Generic.List<string>();
+            var watchdog = new System.Windows.Forms.Timer { Interval = 3000, Enabled = true };
+            watchdog.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    stuck.Add(Get<string>(f, "msgbox_text"));
+                    f.DialogResult = DialogResult.Cancel;
+                }
+            };
             try { body(); }
             finally
             {
+                watchdog.Dispose();
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     f.Dispose();
             }
+            Assert.Empty(stuck);
         }
 
         static void Until(Func<bool> done, int seconds = 60)
