@@ -42,6 +42,7 @@ namespace SolveVan
             this.add_pan_main.Controls.Add(this.btn_edit);
             this.add_pan_main.Controls.Add(this.btn_remove);
             this.add_pan_main.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.add_pan_main.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(49)))), ((int)(((byte)(49)))), ((int)(((byte)(58)))));
             this.add_pan_main.Name = "add_pan_main";
             this.add_pan_main.UseCustomBackColor = true;
             // 

@@ -151,8 +151,10 @@ namespace SolveVan
 
         private void btn_edit_Click(object sender, EventArgs e)
         {
+            // Not modal: CPYInfo restarts the program, and under Mono an exit from inside a modal
+            // loop ends only that loop.
             if (lst_added.SelectedIndex >= 0)
-                new CPYInfo(added_items[lst_added.SelectedIndex]).ShowDialog();
+                new CPYInfo(added_items[lst_added.SelectedIndex]).Show();
         }
 
         private void btn_remove_Click(object sender, EventArgs e)

@@ -74,7 +74,7 @@ namespace SolveVan
 
         private void Lbl_sync_cancel_Click(object sender, EventArgs e)
         {
-            this.Dispose();
+            this.Close();
         }
 
         private object[] set_start(string from, string to)
@@ -249,7 +249,7 @@ namespace SolveVan
                 }
                 else
                 {
-                    this.Dispose();
+                    this.Close();
                 }
             }
             catch (Exception er)

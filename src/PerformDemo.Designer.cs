@@ -546,9 +546,11 @@ namespace SolveVan
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(923, 560);
             this.Controls.Add(this.ad_pan_home);
+            this.DisplayHeader = false;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "PerformDemo";
+            this.Padding = new System.Windows.Forms.Padding(0);
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "SolveVan";
             this.Load += new System.EventHandler(this.AdminPanel_Load);

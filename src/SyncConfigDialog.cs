@@ -130,16 +130,16 @@ namespace SolveVan
             // A time zone must be selected, because SelectedIndex -1 throws here. The Ids come
             // from GetSystemTimeZones, so FindSystemTimeZoneById can resolve them.
             comp.u_time = TimeZoneInfo.FindSystemTimeZoneById(cmb_timezone.Items[cmb_timezone.SelectedIndex].ToString());
-            // Disposing closes the dialog. The caller reads comp afterwards, with is_add set to
-            // true.
-            Dispose();
+            // Closing ends the dialog (under Mono a Dispose here would leave its owner disabled).
+            // The caller reads comp afterwards, with is_add set to true.
+            Close();
         }
 
         private void Lbl_sync_cancel_Click(object sender, EventArgs e)
         {
-            // Disposing closes the form, and comp is still updated afterwards, so the caller sees
+            // Closing ends the dialog, and comp is still updated afterwards, so the caller sees
             // is_add set to false.
-            Dispose();
+            Close();
             comp.is_add = false;
         }
     }

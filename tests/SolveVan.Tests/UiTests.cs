@@ -118,6 +118,7 @@ namespace SolveVan.Tests
                 var progress = new System.Collections.Generic.List<string>();
                 AddCompany page = Added(progress);
                 Assert.Equal(new object[] { "Demo Co (10000)" }, Get<ListBox>(page, "lst_added").Items.Cast<object>());
+                Assert.True(Open<PerformDemo>().Enabled); // the dialog gave the main window back
                 Assert.Contains(progress, p => p.StartsWith("Current process is : ") && p.EndsWith(" of 17"));
                 Assert.NotEmpty(Directory.GetFiles(CompanyDir, "*.db"));
 
@@ -156,8 +157,9 @@ namespace SolveVan.Tests
                 ExitCancelled();
                 AddCompany page = Added();
                 Get<ListBox>(page, "lst_added").SelectedIndex = 0;
-                using (Answer(DialogResult.Yes, f => { ZoneAndAdd(f); f.Close(); }))
-                    Call(page, "btn_edit_Click", null, EventArgs.Empty);
+                Call(page, "btn_edit_Click", null, EventArgs.Empty);
+                using (Answer(DialogResult.Yes))
+                    ZoneAndAdd(Open<CPYInfo>());
                 Until(() => File.Exists(restarted));
                 Assert.Empty(Directory.GetFiles(CompanyDir, "*.db"));
             });
