@@ -2,22 +2,10 @@ namespace SolveVan
 {
     partial class AddCompany
     {
-        private System.ComponentModel.IContainer components = null;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         #region Windows Form Designer generated code
 
         private void InitializeComponent()
         {
-            this.components = new System.ComponentModel.Container();
             this.add_pan_main = new MetroFramework.Controls.MetroPanel();
             this.lbl_tally = new MetroFramework.Controls.MetroLabel();
             this.lst_tally = new System.Windows.Forms.ListBox();
@@ -27,7 +15,7 @@ namespace SolveVan
             this.btn_edit = new MetroFramework.Controls.MetroButton();
             this.btn_remove = new MetroFramework.Controls.MetroButton();
             this.bg_cpy_add = new System.ComponentModel.BackgroundWorker();
-            this.tmr_resync = new System.Windows.Forms.Timer(this.components);
+            this.tmr_resync = new System.Windows.Forms.Timer();
             this.add_pan_main.SuspendLayout();
             this.SuspendLayout();
             // 
