@@ -14,7 +14,8 @@ namespace SolveVan
 {
     /// <summary>
     /// The Company page: Tally's companies, the added ones (from the companies registry), and
-    /// bg_cpy_add, which pulls added companies from Tally on an add and every syncInterval minutes.
+    /// bg_cpy_add, which pulls added companies from Tally and uploads them to the cloud service, on
+    /// an add and every syncInterval minutes.
     /// </summary>
     public partial class AddCompany : MetroForm
     {
@@ -124,7 +125,7 @@ namespace SolveVan
             foreach (string item in (List<string>)e.Argument)
             {
                 new Initiate(item, this).start();
-                // The pulled company's upload to the cloud service (FrmAppSync) goes here.
+                FrmAppSync.upload(item);
             }
         }
 

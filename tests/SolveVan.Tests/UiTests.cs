@@ -110,7 +110,7 @@ namespace SolveVan.Tests
         }
 
         [Fact]
-        public void A_Tally_company_added_on_the_Company_page_is_pulled_with_its_progress_shown_and_again_on_the_resync()
+        public void A_Tally_company_added_on_the_Company_page_is_pulled_and_uploaded_with_its_progress_shown_and_again_on_the_resync()
         {
             TestEnv.StartTally();
             Ui(() =>
@@ -121,6 +121,7 @@ namespace SolveVan.Tests
                 Assert.True(Open<PerformDemo>().Enabled); // the dialog gave the main window back
                 Assert.Contains(progress, p => p.StartsWith("Current process is : ") && p.EndsWith(" of 17"));
                 Assert.NotEmpty(Directory.GetFiles(CompanyDir, "*.db"));
+                Assert.NotEmpty(Directory.GetDirectories(TestEnv.Public + "/server/uploads"));
 
                 progress.Clear();
                 Call(page, "tmr_resync_Tick", null, EventArgs.Empty);
