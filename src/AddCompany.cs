@@ -14,7 +14,8 @@ namespace SolveVan
 {
     /// <summary>
     /// The Company page: Tally's companies, the added ones (from the companies registry), and
-    /// bg_cpy_add, which pulls added companies from Tally on an add and every syncInterval minutes.
+    /// bg_cpy_add, which pulls added companies from Tally and uploads them to the cloud service, on
+    /// an add and every syncInterval minutes.
     /// </summary>
     public partial class AddCompany : MetroForm
     {
@@ -87,7 +88,9 @@ namespace SolveVan
             dcb.connectDB("companies");
             dcb.create_table(DBTable.companies);
             string[] cols = { Variables.company_name, Variables.guid, Variables.from_date, Variables.books_to, Variables.master_id, Variables.books_from };
-            using (SQLiteDataReader row = dcb.execute_query("SELECT " + string.Join(", ", cols) + " FROM " + Variables.tb_company))
+            // Read as text, as Home does: the dates sit in NUMERIC columns, which would not give the
+            // encrypted text back.
+            using (SQLiteDataReader row = dcb.execute_query("SELECT " + string.Join(", ", Array.ConvertAll(cols, c => "CAST(" + c + " AS TEXT) AS " + c)) + " FROM " + Variables.tb_company))
             {
                 // Rows past NewDetails.def_count are left out, as MobileSync does.
                 while (row.Read() && row.StepCount <= NewDetails.def_count)
@@ -122,7 +125,7 @@ namespace SolveVan
             foreach (string item in (List<string>)e.Argument)
             {
                 new Initiate(item, this).start();
-                // The pulled company's upload to the cloud service (FrmAppSync) goes here.
+                FrmAppSync.upload(item);
             }
         }
 
@@ -149,8 +152,10 @@ namespace SolveVan
 
         private void btn_edit_Click(object sender, EventArgs e)
         {
+            // Not modal: CPYInfo restarts the program, and under Mono an exit from inside a modal
+            // loop ends only that loop.
             if (lst_added.SelectedIndex >= 0)
-                new CPYInfo(added_items[lst_added.SelectedIndex]).ShowDialog();
+                new CPYInfo(added_items[lst_added.SelectedIndex]).Show();
         }
 
         private void btn_remove_Click(object sender, EventArgs e)
