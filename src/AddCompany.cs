@@ -124,8 +124,9 @@ namespace SolveVan
         {
             foreach (string item in (List<string>)e.Argument)
             {
-                new Initiate(item, this).start();
-                FrmAppSync.upload(item);
+                // A pull that stopped leaves nothing new to upload.
+                if (new Initiate(item, this).start() == 1)
+                    FrmAppSync.upload(item);
             }
         }
 

@@ -28,7 +28,7 @@ namespace SolveVan
 
         /// <summary>
         /// Asks the validity service as Expiry does. Unless its reply gives a date after today the
-        /// Expiry screen opens, and it hides this window.
+        /// Expiry screen opens, and it hides this window; otherwise the pages open.
         /// </summary>
         private void PerformDemo_Shown(object sender, EventArgs e)
         {
@@ -37,6 +37,21 @@ namespace SolveVan
             DateTime till;
             if (!(valid["status"]?.ToString() == "1" && DateTime.TryParseExact(valid["date"]?.ToString(), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out till) && till > DateTime.Today))
                 new Expiry(this).Show();
+            else
+                show_pages();
+        }
+
+        /// <summary>
+        /// The pages in the menu's order (Logout has none). They exist only once the validity
+        /// check has passed, so no page's timer syncs behind an ended period.
+        /// </summary>
+        private void show_pages()
+        {
+            _mFormList.Add(new AddCompany(this));
+            _mFormList.Add(new TallySettings());
+            _mFormList.Add(new MobileSync(this));
+            _mFormList.Add(new Update(this));
+            selected_item(0);
         }
 
         private void pictureBox2_Click(object sender, EventArgs e)
@@ -63,11 +78,6 @@ namespace SolveVan
             _mPanLists.Add(ad_pan_msync);
             _mPanLists.Add(ad_pan_update);
             _mPanLists.Add(ad_pan_logout);
-            // The pages in the same order; Logout has none.
-            _mFormList.Add(new AddCompany(this));
-            _mFormList.Add(new TallySettings());
-            _mFormList.Add(new MobileSync(this));
-            _mFormList.Add(new Update(this));
             set_user_name();
             set_visual_time();
             ConnectTally(false);

@@ -8,11 +8,11 @@ set -e
 here=$(cd "$(dirname "$0")" && pwd)
 port=${1:-8090}
 data=${2:-$here/data}
-exe=$here/bin/Release/net48/CloudStub.exe
+exe=$here/bin/Debug/net48/CloudStub.exe
 pidfile=${TMPDIR:-/tmp}/cloudstub-$port.pid
 
 # Build when the exe is missing or older than its sources.
-[ "$exe" -nt "$here/CloudStub.cs" ] && [ "$exe" -nt "$here/CloudStub.csproj" ] || dotnet build "$here/CloudStub.csproj" -c Release -nologo -v q >&2
+[ "$exe" -nt "$here/CloudStub.cs" ] && [ "$exe" -nt "$here/CloudStub.csproj" ] || dotnet build "$here/CloudStub.csproj" -nologo -v q >&2
 "$here/stop.sh" "$port"
 
 # Wipe only a folder that holds stand-in state (or nothing).

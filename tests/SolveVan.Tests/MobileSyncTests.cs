@@ -21,8 +21,9 @@ namespace SolveVan.Tests
 
         public MobileSyncTests()
         {
+            TestEnv.Clean();
             TestEnv.StartTally();
-            TestEnv.Run("stubs/server/start.sh", "8090", Path.Combine(TestEnv.Public, "server"));
+            TestEnv.StartServer();
             Config("0");
             NewDetails.add("{\"status\":1,\"data\":[{\"user_name\":\"Demo User\",\"user_details\":[{\"login_id\":\"42\",\"access_token\":\"tok-demo-7f3a9c\"}]}]}", "appkey");
         }

@@ -20,7 +20,7 @@ namespace SolveVan.Tests
             {""id"":""9006"",""name"":""XYZ Suppliers"",""date"":""2024-03-10 15:20:00"",""narration"":""Paid on delivery"",""receipt_no"":""PY-0001"",""amount"":""590.00"",""is_advance"":true,
              ""ledger_name"":""State Bank"",""trans_type"":""2#Cheque"",""cheque_no"":""000123"",""cheque_date"":""2024-03-10"",""bank_name"":""SBI""}]");
 
-        public PipelineTests() { TestEnv.Init(); }
+        public PipelineTests() { TestEnv.Clean(); }
 
         /// <summary>Signs in against the cloud stand-in as Home does, and points the config at the Tally stand-in.</summary>
         static void SignIn(string import = "0")
@@ -122,6 +122,9 @@ namespace SolveVan.Tests
             Assert.Contains("<LEDGERNAME>State Bank</LEDGERNAME><ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE><AMOUNT>590.00</AMOUNT><BANKALLOCATIONS.LIST>", payment);
             Assert.Contains("<INSTRUMENTDATE>20240310</INSTRUMENTDATE><TRANSACTIONTYPE>Cheque</TRANSACTIONTYPE>", payment);
             Assert.Contains("<INSTRUMENTNUMBER>000123</INSTRUMENTNUMBER>", payment);
+            // one run's receipts and payments share the file
+            Assert.Contains("<VOUCHER VCHTYPE=\"Receipt\"", payment);
+            NewDetails.secured_rpath = ""; // as MobileSync leaves it once bound
         }
     }
 }

@@ -15,7 +15,6 @@ namespace SolveVan.Tests
     {
         public static readonly string Root;
         public static readonly string Public;
-        static bool tally_started, server_started;
 
         static TestEnv()
         {
@@ -33,6 +32,14 @@ namespace SolveVan.Tests
 
         public static void Init() { }
 
+        /// <summary>Each job's test starts with no company registry, company or mobile-entry database.</summary>
+        public static void Clean()
+        {
+            foreach (string dir in new[] { "Public Data", "Mobile Entries" })
+                if (Directory.Exists(Path.Combine(Public, dir)))
+                    Directory.Delete(Path.Combine(Public, dir), true);
+        }
+
         public static void Run(string script, params string[] args)
         {
             var info = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, script) + "\" " + string.Join(" ", args))
@@ -49,22 +56,16 @@ namespace SolveVan.Tests
             }
         }
 
-        /// <summary>Starts the Tally stand-in on port 9000 from its seed.</summary>
+        /// <summary>Starts the Tally stand-in on port 9000 afresh from its seed.</summary>
         public static void StartTally()
         {
-            Init();
-            if (tally_started) return;
             Run("stubs/tally/start.sh", "9000");
-            tally_started = true;
         }
 
-        /// <summary>Starts the cloud stand-in on port 8090 from its seed.</summary>
+        /// <summary>Starts the cloud stand-in on port 8090 afresh from its seed.</summary>
         public static void StartServer()
         {
-            Init();
-            if (server_started) return;
             Run("stubs/server/start.sh", "8090", Path.Combine(Public, "server"));
-            server_started = true;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace SolveVan.Tests
     /// </summary>
     public class UiTests
     {
-        public UiTests() { TestEnv.StartServer(); }
+        public UiTests() { TestEnv.Clean(); TestEnv.StartServer(); }
 
         // ---- the jobs ----
 
@@ -28,6 +28,8 @@ namespace SolveVan.Tests
                 PerformDemo demo = SignIn();
                 Until(() => Open<Expiry>() != null);
                 Assert.False(demo.Visible);
+                // no page, and so no page's timer, behind the ended period
+                Assert.Empty(Get<System.Collections.Generic.List<MetroFramework.Forms.MetroForm>>(demo, "_mFormList"));
                 Assert.True(File.Exists(TestEnv.Public + "/.appdata/.appkey.txt"));
             });
         }
@@ -194,6 +196,7 @@ namespace SolveVan.Tests
             Until(() => Open<Expiry>() != null);
             Open<Expiry>().Hide();
             demo.Show();
+            Call(demo, "show_pages");
             Call(demo, "selected_item", index);
             return (Form)Get<Panel>(demo, "ad_pan_forms").Controls[0];
         }
@@ -271,9 +274,11 @@ namespace SolveVan.Tests
                     f.DialogResult = DialogResult.Cancel;
                 }
             };
+            string path = Environment.GetEnvironmentVariable("PATH");
             try { body(); }
             finally
             {
+                Environment.SetEnvironmentVariable("PATH", path); // FakeMono's mono is this test's alone
                 watchdog.Dispose();
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     f.Dispose();

@@ -18,8 +18,9 @@ namespace SolveVan.Tests
 
         public UploadTests()
         {
+            TestEnv.Clean();
             TestEnv.StartTally();
-            TestEnv.Run("stubs/server/start.sh", "8090", Path.Combine(TestEnv.Public, "server"));
+            TestEnv.StartServer();
             NewDetails.add("{\"port\":\"9000\",\"localhost\":\"127.0.0.1\"}", "config");
             NewDetails.add("{\"status\":1,\"data\":[{\"user_name\":\"Demo User\",\"user_details\":[{\"login_id\":\"42\",\"access_token\":\"tok-demo-7f3a9c\"}]}]}", "appkey");
         }
