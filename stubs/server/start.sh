@@ -14,6 +14,8 @@ pidfile=${TMPDIR:-/tmp}/cloudstub-$port.pid
 # Build when the exe is missing or older than its sources.
 [ "$exe" -nt "$here/CloudStub.cs" ] && [ "$exe" -nt "$here/CloudStub.csproj" ] || dotnet build "$here/CloudStub.csproj" -nologo -v q >&2
 "$here/stop.sh" "$port"
+# and one that another checkout started on this port
+pkill -f "CloudStub.exe $port " && sleep 1 || true
 
 # Wipe only a folder that holds stand-in state (or nothing).
 if [ -d "$data" ] && [ -n "$(ls -A "$data")" ] && [ ! -f "$data/state.json" ]; then

@@ -28,6 +28,8 @@ mysqladmin ping >/dev/null 2>&1 || { echo "start.sh: MariaDB is not running" >&2
 
 # 2. stop a stand-in already on this port, then a clean demo company and the DSN user
 "$DIR/stop.sh" "$PORT" >/dev/null 2>&1 || true
+# and one that another checkout started on this port
+pkill -f "TallyStub.exe $PORT " && sleep 1 || true
 mysql < "$DIR/seed.sql"
 mysql -e "CREATE USER IF NOT EXISTS 'tallystub'@'localhost' IDENTIFIED BY 'tallystub';
           GRANT ALL PRIVILEGES ON TallyUser.* TO 'tallystub'@'localhost';"
