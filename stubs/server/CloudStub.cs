@@ -1,5 +1,6 @@
 // Stand-in for the cloud sync service the client talks to: sign-in, user space, company ids and
-// profiles, mobile entries to import into Tally and their import status, the upload pairs
+// profiles, mobile entries to import into Tally (vouchers, ledgers, and alterations of vouchers and
+// ledgers through api/import/modify_object) and their import status, the upload pairs
 // (v1/last_insert/* and v1/upload/*) and the update files. Its api/v1/user_valid_period stands in
 // for a licence server that always refuses (the seeded validity period has ended).
 // JSON over HTTP on 127.0.0.1. State: <data>/state.json, <data>/uploads/<company_id>/<kind>.json
@@ -95,6 +96,7 @@ namespace CloudStub
                 case "v1/company/update": return CompanyUpdate(b);
                 case "v1/company/delete": return CompanyDelete(b);
                 case "v1/import_entries/vouchers": return Vouchers(b);
+                case "api/import/modify_object": return Vouchers(b);
                 case "v1/import_entries/status": return ImportStatus(b);
             }
             if (path.StartsWith("v1/last_insert/"))

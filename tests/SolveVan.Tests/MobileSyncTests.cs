@@ -85,6 +85,16 @@ namespace SolveVan.Tests
             Assert.True((bool)sale["imported"]);
             Assert.Equal("1", (string)sale["import_status"]);
             Assert.Equal("ABC Traders", Tally("SELECT party FROM vch WHERE vchtype = 'BFM Sales' AND master_id = " + (string)sale["tid"]));
+            // The same run creates the ledger made on mobile and alters a voucher and a ledger.
+            Assert.Equal("Sundry Debtors", Tally("SELECT parent FROM mst_ledger WHERE name = 'Mobile Mart'"));
+            Assert.Equal("Yes", Tally("SELECT is_delivered FROM vch WHERE master_id = 501"));
+            Assert.Equal("12.2958", Tally("SELECT latitude FROM mst_ledger WHERE master_id = 101"));
+            Assert.All(Entries().Where(e => new[] { "ledger", "vch", "lgr" }.Contains((string)e["type"])),
+                e => Assert.Equal("1", (string)e["import_status"]));
+            // A second run finds nothing new to import.
+            string changes = Tally("SELECT MAX(alter_id) FROM vch") + Tally("SELECT MAX(alter_id) FROM mst_ledger");
+            Assert.Equal("0", Sync(page));
+            Assert.Equal(changes, Tally("SELECT MAX(alter_id) FROM vch") + Tally("SELECT MAX(alter_id) FROM mst_ledger"));
             Assert.StartsWith("Last sync on: ", Page(Guid).Controls.Find("mob_lbl_lst_sync", true)[0].Text);
             Assert.All(Entries(), e => Assert.True((bool)e["imported"], (string)e["type"]));
         }
