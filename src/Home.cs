@@ -616,7 +616,7 @@ namespace SolveVan
 
         private void bg_loginer_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            lp.Hide();
+            lp.Close();
             string result_state = string.Empty;
             if (e.Result != null)
             {

@@ -1,7 +1,9 @@
 // Stands in for MetroFramework: plain WinForms controls carrying the Metro properties SolveVan sets.
+// The radio button and toggle draw their text in the light theme's dark colour, whatever their host.
 using System.Drawing;
 using System.Windows.Forms;
 using MetroFramework.Drawing;
+using MetroFramework.Styles;
 
 namespace MetroFramework.Controls
 {
@@ -87,7 +89,7 @@ namespace MetroFramework.Controls
     {
         private MetroCheckBoxSize fontSize = MetroCheckBoxSize.Small;
 
-        public MetroRadioButton() { ApplyFont(); }
+        public MetroRadioButton() { ApplyFont(); ForeColor = MetroColors.LightText; }
 
         public MetroCheckBoxSize FontSize { get { return fontSize; } set { fontSize = value; ApplyFont(); } }
         public bool UseSelectable { get; set; }
@@ -97,6 +99,8 @@ namespace MetroFramework.Controls
 
     public class MetroToggle : CheckBox
     {
+        public MetroToggle() { ForeColor = MetroColors.LightText; }
+
         public bool UseSelectable { get; set; }
     }
 

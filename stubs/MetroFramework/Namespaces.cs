@@ -15,6 +15,9 @@ namespace MetroFramework.Styles
 {
     public static class MetroColors
     {
+        // Text of the light theme's controls.
+        public static readonly Color LightText = Color.FromArgb(17, 17, 17);
+
         public static Color Of(MetroColorStyle style)
         {
             switch (style)

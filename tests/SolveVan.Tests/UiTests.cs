@@ -25,7 +25,7 @@ namespace SolveVan.Tests
         {
             Ui(() =>
             {
-                PerformDemo demo = SignIn();
+                PerformDemo demo = SignIn("wrong");
                 Until(() => Open<Expiry>() != null);
                 Assert.False(demo.Visible);
                 // no page, and so no page's timer, behind the ended period
@@ -172,14 +172,23 @@ namespace SolveVan.Tests
 
         /// <summary>
         /// From the start's Splash, signs in the stand-in's seeded user through Home, which opens
-        /// the main window.
+        /// the main window; with a refused password first, when one is given.
         /// </summary>
-        static PerformDemo SignIn()
+        static PerformDemo SignIn(string refused = null)
         {
             File.Delete(TestEnv.Public + "/.appdata/.appkey.txt");
             new Splash().Show();
             Until(() => Open<Home>() != null);
             Home home = Open<Home>();
+            if (refused != null)
+            {
+                Get<TextBox>(home, "txt_user").Text = "demo@example.com";
+                Get<TextBox>(home, "txt_pass").Text = refused;
+                using (Answer(DialogResult.OK))
+                    Call(home, "click_for_log");
+                Assert.True(home.Enabled && home.Visible);
+                Assert.Equal("", Get<TextBox>(home, "txt_pass").Text);
+            }
             Get<TextBox>(home, "txt_user").Text = "demo@example.com";
             Get<TextBox>(home, "txt_pass").Text = "demo123";
             Call(home, "click_for_log");
