@@ -150,7 +150,6 @@ namespace SolveVan
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol =
-                    SecurityProtocolType.Ssl3 |
                     SecurityProtocolType.Tls |
                     SecurityProtocolType.Tls11 |
                     SecurityProtocolType.Tls12;

@@ -25,8 +25,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3
-                        | SecurityProtocolType.Tls
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
                         | SecurityProtocolType.Tls11
                         | SecurityProtocolType.Tls12;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}:{1}", tally_host, portNo));
@@ -635,8 +634,7 @@ namespace SolveVan
             {
 
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3
-                        | SecurityProtocolType.Tls
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
                         | SecurityProtocolType.Tls11
                         | SecurityProtocolType.Tls12;
 

@@ -1157,7 +1157,7 @@ namespace SolveVan
             {
                 portNo = NewDetails.default_port_no();
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 WebRequest webrequest = WebRequest.Create(string.Format("http://{0}:{1}", NewDetails.default_host(), portNo));
                 webrequest.Method = "POST";
                 webrequest.ContentType = "application/x-www-form-urlencoded";
@@ -1207,7 +1207,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest webrequest = (HttpWebRequest)WebRequest.Create(string.Format("http://{0}:{1}", NewDetails.default_host(), portNo));
                 webrequest.Method = "POST";
                 webrequest.ContentType = "application/x-www-form-urlencoded";

@@ -33,7 +33,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest t_Req = (HttpWebRequest)WebRequest.Create(String.Format("http://{0}:{1}", NewDetails.default_host(), portNo));
                 t_Req.Method = "POST";
                 t_Req.ContentType = "application/x-www-form-urlencoded";
@@ -72,7 +72,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest t_Req = (HttpWebRequest)WebRequest.Create(String.Format("http://{0}:{1}",NewDetails.default_host(),portNo));
                 t_Req.Method = "POST";
                 t_Req.ContentType = "application/x-www-form-urlencoded";
@@ -103,7 +103,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest t_Req = (HttpWebRequest)WebRequest.Create(String.Format("http://{0}:{1}", NewDetails.default_host(),portNo));
                 t_Req.Method = "POST";
                 t_Req.ContentType = "application/x-www-form-urlencoded";

@@ -274,7 +274,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest httpWebRequest2 = (HttpWebRequest)WebRequest.Create(url);
                 httpWebRequest2.ContentType = @"application/json";
                 httpWebRequest2.Method = "GET";
@@ -406,7 +406,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest httpWebRequest2 = (HttpWebRequest)WebRequest.Create(url);
 
                 httpWebRequest2.ContentType = @"application/json";
@@ -531,7 +531,7 @@ namespace SolveVan
             try
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 HttpWebRequest httpPost = (HttpWebRequest)WebRequest.Create("http://" + NewDetails.default_host() + ":" + NewDetails.default_port_no());
                 httpPost.Method = "POST";
                 httpPost.ContentType = "application/x-www-form-urlencoded";
