@@ -90,7 +90,7 @@ namespace SolveVan
             int eEnd = Convert.ToInt32(eTo.ToString("yyyy"));
             int mEnd = Convert.ToInt32(eTo.ToString("MM"));
 
-            years.Add(eFrom.ToString("dd - MMMM - yyyy"));
+            years.Add(eFrom.ToString("dd - MMMM - yyyy", System.Globalization.CultureInfo.InvariantCulture));
 
             int diff = eEnd - eStart;
 
@@ -101,7 +101,7 @@ namespace SolveVan
                     if ((i + 1 < diff) || (i + 1 == diff && mEnd > 3))
                     {
                         DateTime dd = eFrom.AddYears(1);
-                        years.Add(dd.ToString("dd - MMMM - yyyy"));
+                        years.Add(dd.ToString("dd - MMMM - yyyy", System.Globalization.CultureInfo.InvariantCulture));
                         eFrom = dd;
                     }
                 }
@@ -115,7 +115,7 @@ namespace SolveVan
         {
             DateTime eFrom = DateTime.ParseExact(from, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             eFrom = eFrom.AddYears(1).AddDays(-1);
-            return eFrom.ToString("dd - MMMM - yyyy");
+            return eFrom.ToString("dd - MMMM - yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private string format_date(string dt, int dt_type)
@@ -124,7 +124,7 @@ namespace SolveVan
                 dt = dt_type == 0 ? $"{dt}-03-31" : $"{dt}-04-01";
 
             DateTime _date = DateTime.ParseExact(dt, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-            return _date.ToString("dd - MMMM - yyyy");
+            return _date.ToString("dd - MMMM - yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void CPYInfo_Shown(object sender, EventArgs e)

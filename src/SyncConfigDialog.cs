@@ -80,7 +80,7 @@ namespace SolveVan
             int to_month = Convert.ToInt32(temp1.ToString("MM"));
             // The display format differs from the parse format. The strings saved to comp use this
             // display format.
-            output.Add(temp.ToString("dd - MMMM - yyyy"));
+            output.Add(temp.ToString("dd - MMMM - yyyy", CultureInfo.InvariantCulture));
             int int_dif = to_date - from_date;
             if (int_dif > 0)
             {
@@ -92,7 +92,7 @@ namespace SolveVan
                     if (i + 1 < int_dif || (i + 1 == int_dif && to_month > 3))
                     {
                         DateTime dt = temp.AddYears(1);
-                        output.Add(dt.ToString("dd - MMMM - yyyy"));
+                        output.Add(dt.ToString("dd - MMMM - yyyy", CultureInfo.InvariantCulture));
                         // temp moves forward each time, so after the loop it holds the latest
                         // offered start.
                         temp = dt;
@@ -114,7 +114,7 @@ namespace SolveVan
             DateTime temp = DateTime.ParseExact(from, "d" + split_format + "M" + split_format + "yyyy", CultureInfo.InvariantCulture);
             temp = temp.AddYears(1);
             temp = temp.AddDays(-1);
-            return temp.ToString("dd - MMMM - yyyy");
+            return temp.ToString("dd - MMMM - yyyy", CultureInfo.InvariantCulture);
         }
 
         private void Lbl_sync_add_Click(object sender, EventArgs e)

@@ -160,9 +160,16 @@ namespace SolveVan.Tests
                 ExitCancelled();
                 AddCompany page = Added();
                 Get<ListBox>(page, "lst_added").SelectedIndex = 0;
-                Call(page, "btn_edit_Click", null, EventArgs.Empty);
-                using (Answer(DialogResult.Yes))
-                    ZoneAndAdd(Open<CPYInfo>());
+                // on a machine whose month names are not English
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+                try
+                {
+                    Call(page, "btn_edit_Click", null, EventArgs.Empty);
+                    using (Answer(DialogResult.Yes))
+                        ZoneAndAdd(Open<CPYInfo>());
+                }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
                 Until(() => File.Exists(restarted));
                 Assert.Empty(Directory.GetFiles(CompanyDir, "*.db"));
             });
