@@ -55,7 +55,7 @@ namespace SolveVan
         }
         public int create_table(string table)
         {
-            string password = helper.name_encrypt(NewDetails.admin_access());
+            string password = helper.name_encrypt(NewDetails.reverse(NewDetails.admin_access()));
             int rows = 0;
             try
             {
@@ -70,7 +70,17 @@ namespace SolveVan
                 _mSQLConn.Open();
                 _mSQLConn.ChangePassword(password);
                 error("ERROR AT OPEN DATABASE " + e.Message + " CTable", c_name);
-                create_table(table);
+                try
+                {
+                    SQLiteCommand retry = _mSQLConn.CreateCommand();
+                    retry.CommandText = table;
+                    rows = retry.ExecuteNonQuery();
+                    retry.Dispose();
+                }
+                catch (SQLiteException retryError)
+                {
+                    error("ERROR AT CREATE TABLE " + retryError.Message + " CTable", c_name);
+                }
             }
             return rows;
         }
@@ -346,8 +356,8 @@ namespace SolveVan
         }
         public void createMultitable()
         {
+            List<string> ct = new List<string>();
             try {
-                List<string> ct = new List<string>();
                 ct.Add(DBTable.c_companies);
                 ct.Add(DBTable.item);
                 ct.Add(DBTable.item_group);
@@ -388,7 +398,20 @@ namespace SolveVan
                 _mSQLConn = new System.Data.SQLite.SQLiteConnection("Data Source=" + setPath(guid,gdbn) + ".db;Version=3;New=false;Compress=True;");
                 _mSQLConn.Open();
                 _mSQLConn.ChangePassword(password);
-                createMultitable();
+                try
+                {
+                    for (int i = 0; i < ct.Count; i++)
+                    {
+                        SQLiteCommand command = _mSQLConn.CreateCommand();
+                        command.CommandText = ct[i];
+                        command.ExecuteNonQuery();
+                        command.Dispose();
+                    }
+                }
+                catch (SQLiteException retryError)
+                {
+                    error("ERROR AT CREATE TABLES " + retryError.ToString(), c_name);
+                }
             }
         }
         internal static string id(string id_value) {
