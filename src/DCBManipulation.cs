@@ -22,6 +22,7 @@ namespace SolveVan
         string gdbn = string.Empty;
         string gmaster = string.Empty;
         CRHelper helper;
+        bool _mTableRetry = false;
 
         public DCBManipulation()
         {
@@ -359,7 +360,12 @@ namespace SolveVan
                 _mSQLConn = new SQLiteConnection("Data Source=" + set_cpy_path(gdbn) + ".db;Version=3;New=false;Compress=True;");
                 _mSQLConn.Open();
                 _mSQLConn.ChangePassword(p_2);
-                createMultitable();
+                if (!_mTableRetry)
+                {
+                    _mTableRetry = true;
+                    createMultitable();
+                    _mTableRetry = false;
+                }
             }
         }       
 
