@@ -437,6 +437,9 @@ namespace SolveVan
         public void commit() {
             _mSTR.Commit();
         }
+        public void rollback() {
+            _mSTR.Rollback();
+        }
         public string get_primary_name(string type,string name, string id) {
             string result = string.Empty;
             string sql = string.Empty;

@@ -68,7 +68,7 @@ namespace SolveVan
             {
                 Stopwatch time = Stopwatch.StartNew();
                 // Everything below runs inside one transaction; an exception anywhere jumps to the
-                // catch, which logs it and never reaches commit, so the batch is not committed.
+                // catch, which logs it and rolls the batch back.
                 d_db.begin_transaction();
 
                 for (int i = 0; i < keycount; i++)
@@ -319,6 +319,7 @@ namespace SolveVan
             catch (Exception e)
             {
                 AppError.error(e.ToString(), "Voucher Insert Error");
+                try { d_db.rollback(); } catch (Exception) { }
             }
         }
 
@@ -444,6 +445,7 @@ namespace SolveVan
             catch (Exception e)
             {
                 AppError.error(e.ToString(), "Voucher Insert Error");
+                try { d_db.rollback(); } catch (Exception) { }
             }
         }
 
@@ -745,14 +747,14 @@ namespace SolveVan
                             }
                         }
                         // Throws when fewer than three parts remain, which leaves the bill with no
-                        // due date. Both branches read the raw BILLDUEDATE with the same format.
+                        // due date. A two-digit year is read as d-MMM-yy, any other as d-MMM-yyyy.
                         if (bill_due_date.Split('-')[2].Length == 2)
                         {
                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(mXml, "BILLDUEDATE", "d-MMM-yy")));
                         }
                         else
                         {
-                            _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(mXml, "BILLDUEDATE", "d-MMM-yy")));
+                            _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(mXml, "BILLDUEDATE", "d-MMM-yyyy")));
                         }
                     }
 
