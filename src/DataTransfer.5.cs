@@ -44,6 +44,7 @@ namespace SolveVan
                 XmlNodeList xnl = xn_stock.SelectNodes("BATCHDETAILS");
                 if (xnl.Count > 0)
                 {
+                    DateTime base_dt = vch_dt;
                     foreach (XmlNode node in xnl)
                     {
                         // _mColumns is a shared field, so it must be cleared for each batch node.
@@ -75,8 +76,8 @@ namespace SolveVan
                             {
                                 // A relative due date such as "10 Days" moves the shared voucher
                                 // date forward by that count and stores the result as yyyy-MM-dd.
-                                // vch_dt keeps the moved value, so later relative dates in this
-                                // node and in later batch nodes count from it. For example, a
+                                // vch_dt is restored afterwards, so other relative dates in this
+                                // node and in later batch nodes count from the voucher date. For example, a
                                 // voucher dated 2020-01-01 with "10 Days" gives 2020-01-11.
                                 vch_dt = vch_dt.AddDays(Convert.ToInt32(order_dueDate.Replace(" Days", "")));
                                 order_dueDate = vch_dt.ToString("yyyy-MM-dd");
@@ -132,8 +133,8 @@ namespace SolveVan
                         _mColumns.Add(Variables.ba_qty, formatValues(read_from_xml_text(node, "ACTUALQTY")));
                         _mColumns.Add(Variables.amt, formatValues(NewDetails.remove_multi_currency(read_from_xml_text(node, "AMOUNT"))));
                         // Expiry is counted from the manufacture date when one is given. Otherwise
-                        // it is counted from the current voucher date, which earlier relative
-                        // fields may already have moved.
+                        // it is counted from the voucher date.
+                        vch_dt = base_dt;
                         DateTime date_mfd = vch_dt;
                         string stock_ed = read_from_xml_text(node, "STOCKEXPIRY");
                         string stock_mfd = read_from_xml_text(node, "STOCKMFD");
@@ -227,7 +228,8 @@ namespace SolveVan
                             }
                         }
                         // The preceding date follows the same rules as the due date and also
-                        // advances the shared vch_dt.
+                        // counts from the voucher date.
+                        vch_dt = base_dt;
                         if (stkprd != "")
                         {
                             if (stkprd.Contains("Days"))
@@ -281,6 +283,7 @@ namespace SolveVan
                         // not as a SQLite datetime.
                         _mColumns.Add(Variables.c_time, formatValues(DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss")));
                         d_db.insert(Variables.tb_voucher_item_batch, _mColumns);
+                        vch_dt = base_dt;
                     }
                 }
             }
@@ -757,6 +760,7 @@ namespace SolveVan
             // Progress 0 resets the add-company progress display before the fetch starts.
             addCompany.bg_cpy_add.ReportProgress(0);
 
+            bool in_transaction = false;
             try
             {
                 int status = 0;
@@ -775,9 +779,10 @@ namespace SolveVan
                     string ledger_id = "";
                     fields = find_fields(_mRead);
                     // All updates for the fetch run in one SQLite transaction. If an exception is
-                    // thrown before the commit, control goes straight to the catch block and no
-                    // commit is called here.
+                    // thrown before the commit, control goes straight to the catch block, which
+                    // commits what was written so far.
                     d_db.begin_transaction();
+                    in_transaction = true;
                     int a = 0;
                     // For a SELECT, RecordsAffected is usually -1, so the total passed to
                     // setup_progress may not be a row count.
@@ -826,6 +831,7 @@ namespace SolveVan
 
                         setup_progress(a, b);
                     }
+                    in_transaction = false;
                     d_db.commit();
                 }
                 else
@@ -868,6 +874,10 @@ namespace SolveVan
             catch (Exception e)
             {
                 cont = 0;
+                if (in_transaction)
+                {
+                    d_db.commit();
+                }
                 error("ERROR AT LEDGER FETCHING " + e.ToString(), company);
             }
         }
