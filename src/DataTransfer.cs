@@ -406,6 +406,7 @@ namespace SolveVan
         {
             string val = "0";
             string rep_parent = "'Primary'";
+            bool tx_open = false;
             int rtn_val = 0;
             int tmp_ret = 0;
 
@@ -438,6 +439,7 @@ namespace SolveVan
                             if (nodes_count > 0)
                             {
                                 d_db.begin_transaction();
+                                tx_open = true;
                                 // The ENVELOPE children come in pairs: a name node, then its
                                 // amount node at x + 1. With an odd child count, ChildNodes[x + 1]
                                 // is null and the resulting exception ends the whole report
@@ -506,8 +508,9 @@ namespace SolveVan
                                     if (tmp_ret > 0) { rtn_val = tmp_ret; }
 
                                 }
-                                // Commit happens once per window. An exception before it leaves
-                                // the transaction open and skips any remaining windows.
+                                // Commit happens once per window. An exception before it commits
+                                // the rows inserted so far and skips any remaining windows.
+                                tx_open = false;
                                 d_db.commit();
                             }
                         }
@@ -539,6 +542,11 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE GETTING REPORT" + type + " DETAILS CAUSING " + ex.ToString(), this.company);
+                if (tx_open)
+                {
+                    tx_open = false;
+                    d_db.commit();
+                }
             }
         }
 
@@ -721,6 +729,7 @@ namespace SolveVan
         /// </summary>
         private void set_company_gst_xml(string request)
         {
+            bool tx_open = false;
             try
             {
                 int rtn_val = 0;
@@ -756,6 +765,7 @@ namespace SolveVan
                             if (nodes_count > 0)
                             {
                                 d_db.begin_transaction();
+                                tx_open = true;
                                 for (int x = 0; x < nodes_count; x++)
                                 {
                                     _mColumns.Clear();
@@ -844,6 +854,7 @@ namespace SolveVan
                                         }
                                     }
                                 }
+                                tx_open = false;
                                 d_db.commit();
                                 // cont is set to 1 only when the company update affected a row. A
                                 // response with no children leaves cont unchanged.
@@ -872,6 +883,11 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE GETTING COMPANY LEVEL 2 DETAILS CAUSING " + ex.ToString(), this.company);
+                if (tx_open)
+                {
+                    tx_open = false;
+                    d_db.commit();
+                }
             }
         }
     }
