@@ -236,7 +236,7 @@ namespace SolveVan
                 string end_latlong = _mResObject["end_latlong"].ToString(); //{"lat":0,"long":0}
                 // end_latlong must itself be a JSON object string. A parse failure here propagates
                 // out of send_object.
-                JObject latlong = JObject.Parse(end_latlong);
+                JObject latlong = (end_latlong != "") ? JObject.Parse(end_latlong) : new JObject();
                 // A missing lat or long defaults to "0", which rejects the record. Only the exact
                 // text "0" is rejected, so "0.0" passes.
                 string latitude = (latlong.Property("lat") != null) ? latlong["lat"].ToString() : "0";
