@@ -549,7 +549,7 @@ namespace SolveVan
                 }
                 else if (int.Parse(_mResultObj["status"].ToString()) == 0)
                 {
-                    e.Result = _mResultObj["msg"].ToString();
+                    e.Result = _mResultObj["msg"] != null ? _mResultObj["msg"].ToString() : "login_failed";
                     return;
                 }
             }
@@ -618,7 +618,7 @@ namespace SolveVan
         {
             lp.Close();
             string result_state = string.Empty;
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 result_state = e.Result.ToString();
                 switch (result_state)

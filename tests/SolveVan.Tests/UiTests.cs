@@ -187,8 +187,11 @@ namespace SolveVan.Tests
             new Splash().Show();
             Until(() => Open<Home>() != null);
             Home home = Open<Home>();
-            if (refused != null)
+            string login = URLs.login;
+            // first with the service out of reach (nothing listens on port 9), then refused
+            foreach (string url in refused == null ? new string[0] : new[] { "http://127.0.0.1:9/", login })
             {
+                URLs.login = url;
                 Get<TextBox>(home, "txt_user").Text = "demo@example.com";
                 Get<TextBox>(home, "txt_pass").Text = refused;
                 using (Answer(DialogResult.OK))
