@@ -385,6 +385,7 @@ namespace SolveVan
             catch (Exception _e)
             {
                 error("ERROR AT ITEM FETCHING " + _e.ToString(), company);
+                _mTallyCon.Close();
                 cont = 0;
             }
         }
@@ -519,6 +520,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT LEDGER FETCHING " + _e.Message, company);
+                _mTallyCon.Close();
             }
         }
 
@@ -604,6 +606,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT LEDGER GROUP "+ _e.Message,company);
+                _mTallyCon.Close();
             }
         }
 
@@ -690,6 +693,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT ITEM GROUP " + _e.Message, company);
+                _mTallyCon.Close();
             }
         }
 
@@ -765,6 +769,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT VOUCHER TYPE "+_e.Message,company);
+                _mTallyCon.Close();
             }
         }
         #endregion
