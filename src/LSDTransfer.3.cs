@@ -244,8 +244,9 @@ namespace SolveVan
                 else if (this.entered == 1)
                 {
                     // This branch steps by 100, unlike the 500 step in send_temp_sales. max_limit
-                    // stays empty here, so int.Parse on it would throw.
+                    // is looked up from the new start in the same way as the first branch.
                     lidd = (this.ina_limit + 100).ToString();
+                    max_limit = get_mini_master("ExpVchMasAltId", lidd, "100");
                     error(company + " AD Limit exceed to the count of " + lidd, company);
                 }
                 error(company + " is fetching data between " + lidd + " and " + max_limit, company);
@@ -784,10 +785,10 @@ namespace SolveVan
                         if (row_ins > 0)
                         {
                             // The match ignores case and removes spaces, so "Integrated Tax"
-                            // counts. It only runs after a successful insert, and tax_types.Add
-                            // throws if the same alter id matches twice.
+                            // counts. It only runs after a successful insert, and a second match
+                            // for the same alter id keeps the single entry.
                             if (tax_type != "" && tax_type.ToLower() == "gst" && gdt_type != "" && gdt_type.ToLower().Replace(" ", "") == "integratedtax")
-                                tax_types.Add(all, "1");
+                                tax_types[all] = "1";
                             toggle = row_ins;
                         }
                     }
