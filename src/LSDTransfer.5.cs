@@ -84,7 +84,7 @@ namespace SolveVan
                         _mColumns.Add(Variables.ref_date, formatValues(formatDate(jObj, Variables.e_ref_date)));
                         _mColumns.Add(Variables.vch_type, formatValues(setValues(jObj, Variables.e_vouchers)));
                         _mColumns.Add(Variables.vouc_parent, formatValues(jObj.Property(Variables.e_vch_position.ToUpper().Replace(" ", "")) != null ? get_vch_parent((jObj[Variables.e_vch_position.ToUpper().Replace(" ", "")]).ToString()) : ""));
-                        _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", (jObj[Variables.e_party.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_party_id.ToUpper().Replace(" ", "")]).ToString())));
+                        _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", (jObj[Variables.e_party.ToUpper().Replace(" ", "")]).ToString(), private_id)));
                         _mColumns.Add(Variables.party_id, formatValues(setValues(jObj, Variables.e_party_id)));
                         _mColumns.Add(Variables.narration, formatValues(setValues(jObj, Variables.e_narration)));
                         _mColumns.Add(Variables.m_name, formatValues(dt_to_m(jObj, Variables.e_date)));
@@ -137,11 +137,11 @@ namespace SolveVan
                                 JToken jTkn = JToken.Parse((jObj[Variables.e_ledger.ToUpper().Replace(" ", "")]).ToString());
                                 if (jTkn is JArray)
                                 {
-                                    getLedger((JArray)jObj[Variables.e_ledger.ToUpper().Replace(" ", "")], gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
+                                    getLedger((JArray)jTkn, gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
                                 }
                                 else if (jTkn is JObject)
                                 {
-                                    getLedger_Obj((JObject)jObj[Variables.e_ledger.ToUpper().Replace(" ", "")], gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
+                                    getLedger_Obj((JObject)jTkn, gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
                                 }
                             }
 
@@ -301,7 +301,7 @@ namespace SolveVan
                         _mColumns.Add(Variables.ref_date, formatDate(jObj, Variables.e_ref_date));
                         _mColumns.Add(Variables.vch_type, setValues(jObj, Variables.e_vouchers));
                         _mColumns.Add(Variables.vouc_parent, formatValues(jObj.Property(Variables.e_vch_position.ToUpper().Replace(" ", "")) != null ? get_vch_parent((jObj[Variables.e_vch_position.ToUpper().Replace(" ", "")]).ToString()) : ""));
-                        _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p",(jObj[Variables.e_party.ToUpper().Replace(" ", "")]).ToString(),(jObj[Variables.e_party_id.ToUpper().Replace(" ", "")]).ToString())));
+                        _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p",(jObj[Variables.e_party.ToUpper().Replace(" ", "")]).ToString(),private_id)));
                         _mColumns.Add(Variables.party_id, setValues(jObj, Variables.e_party_id));
                         _mColumns.Add(Variables.narration, setValues(jObj, Variables.e_narration));
                         _mColumns.Add(Variables.m_name, dt_to_m(jObj, Variables.e_date));
@@ -347,11 +347,11 @@ namespace SolveVan
                                 JToken jTkn = JToken.Parse((jObj[Variables.e_ledger.ToUpper().Replace(" ", "")]).ToString());
                                 if (jTkn is JArray)
                                 {
-                                    getLedger((JArray)jObj[Variables.e_ledger.ToUpper().Replace(" ", "")], gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
+                                    getLedger((JArray)jTkn, gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
                                 }
                                 else if (jTkn is JObject)
                                 {
-                                    getLedger_Obj((JObject)jObj[Variables.e_ledger.ToUpper().Replace(" ", "")], gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
+                                    getLedger_Obj((JObject)jTkn, gID, (jObj[Variables.e_master_id.ToUpper().Replace(" ", "")]).ToString(), (jObj[Variables.e_alter_id.ToUpper().Replace(" ", "")]).ToString(), guid, jObj.Property(Variables.e_vouchers.ToUpper().Replace(" ", "")) != null ? (jObj[Variables.e_vouchers.ToUpper().Replace(" ", "")]).ToString() : "");
                                 }
                             }
 
