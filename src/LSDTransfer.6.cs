@@ -94,7 +94,7 @@ namespace SolveVan
                                 _mColumns.Add(Variables.ref_date, formatValues(formatDate(obj, "ReferenceDate")));
                                 _mColumns.Add(Variables.vch_type, formatValues(setValues(obj, "VchType")));
                                 _mColumns.Add(Variables.vouc_parent, formatValues(obj.Property(("VchPosition").ToUpper().Replace(" ", "")) != null ? get_vch_parent(obj[("VchPosition").ToUpper().Replace(" ", "")].ToString()) : ""));
-                                _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", obj[("Party").ToUpper().Replace(" ", "")].ToString(), obj[("PartyId").ToUpper().Replace(" ", "")].ToString())));
+                                _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", obj[("Party").ToUpper().Replace(" ", "")].ToString(), private_id)));
                                 _mColumns.Add(Variables.party_id, formatValues(setValues(obj, "PartyId")));
                                 _mColumns.Add(Variables.narration, formatValues(setValues(obj, "Narration")));
                                 _mColumns.Add(Variables.m_name, formatValues(dt_to_m(obj, "Date")));
@@ -144,11 +144,11 @@ namespace SolveVan
                                         JToken tok = JToken.Parse(obj[("Ledger Details").ToUpper().Replace(" ", "")].ToString());
                                         if (tok is JArray)
                                         {
-                                            getLedger((JArray)obj[("Ledger Details").ToUpper().Replace(" ", "")], lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
+                                            getLedger((JArray)tok, lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
                                         }
                                         else if (tok is JObject)
                                         {
-                                            getLedger_Obj((JObject)obj[("Ledger Details").ToUpper().Replace(" ", "")], lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
+                                            getLedger_Obj((JObject)tok, lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
                                         }
                                     }
                                     if (obj.Property(("Item Details").ToUpper().Replace(" ", "")) != null)
@@ -429,7 +429,7 @@ namespace SolveVan
                                 _mColumns.Add(Variables.ref_date, formatDate(obj, "ReferenceDate"));
                                 _mColumns.Add(Variables.vch_type, setValues(obj, "VchType"));
                                 _mColumns.Add(Variables.vouc_parent, formatValues(obj.Property(("VchPosition").ToUpper().Replace(" ", "")) != null ? get_vch_parent(obj[("VchPosition").ToUpper().Replace(" ", "")].ToString()) : ""));
-                                _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", obj[("Party").ToUpper().Replace(" ", "")].ToString(), obj[("PartyId").ToUpper().Replace(" ", "")].ToString())));
+                                _mColumns.Add(Variables.name, formatValues(d_db.get_primary_name("p", obj[("Party").ToUpper().Replace(" ", "")].ToString(), private_id)));
                                 _mColumns.Add(Variables.party_id, setValues(obj, "PartyId"));
                                 _mColumns.Add(Variables.narration, setValues(obj, "Narration"));
                                 _mColumns.Add(Variables.m_name, dt_to_m(obj, "Date"));
@@ -473,11 +473,11 @@ namespace SolveVan
                                         JToken tok = JToken.Parse(obj[("Ledger Details").ToUpper().Replace(" ", "")].ToString());
                                         if (tok is JArray)
                                         {
-                                            getLedger((JArray)obj[("Ledger Details").ToUpper().Replace(" ", "")], lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
+                                            getLedger((JArray)tok, lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
                                         }
                                         else if (tok is JObject)
                                         {
-                                            getLedger_Obj((JObject)obj[("Ledger Details").ToUpper().Replace(" ", "")], lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
+                                            getLedger_Obj((JObject)tok, lastVouch_id, obj[("MasteriD").ToUpper().Replace(" ", "")].ToString(), obj[("ALTERID").ToUpper().Replace(" ", "")].ToString(), guid, obj.Property(("VchType").ToUpper().Replace(" ", "")) != null ? obj[("VchType").ToUpper().Replace(" ", "")].ToString() : "");
                                         }
                                     }
                                     if (obj.Property(("Item Details").ToUpper().Replace(" ", "")) != null)
