@@ -310,10 +310,10 @@ namespace SolveVan
             int currentyear = int.Parse(DateTime.Now.ToString("yyyy"));
             if (currentday < 4)
             {
-                return "01-04" + (currentyear - 1);
+                return "01-04-" + (currentyear - 1);
             }
             else
-                return "01-04" + currentyear;
+                return "01-04-" + currentyear;
         }
 
         /// <summary>
@@ -325,9 +325,9 @@ namespace SolveVan
             int currentday = int.Parse(DateTime.Now.ToString("MM"));
             int currentyear = int.Parse(DateTime.Now.ToString("yyyy"));
             if (currentday < 4)
-                return "31-03" + currentyear;
+                return "31-03-" + currentyear;
             else
-                return "31-03" + (currentyear + 1);
+                return "31-03-" + (currentyear + 1);
         }
 
         private string id(string id_value)
