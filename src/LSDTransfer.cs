@@ -180,6 +180,7 @@ namespace SolveVan {
         /// the ledger lookup.
         /// </summary>
         void send_pending_by_array(JObject token, string company, string type) {
+            bool in_tx = false;
             try {
                 JObject cmp = setCompany(token);
                 int res = 0;
@@ -188,6 +189,7 @@ namespace SolveVan {
                 // removed), so it always reads "SOPENDING".
                 var ms_nt = (JArray)token["SOPending".ToUpper().Replace(" ", "")];
                 d_db.begin_transaction();
+                in_tx = true;
                 if (ms_nt.ToList().Count > 0) {
                     foreach (JObject ms in ms_nt) {
                         _mColumns.Clear();
@@ -237,12 +239,16 @@ namespace SolveVan {
                     res = 1;
                     error(company + " No pending " + type + " were found", company);
                 }
-                // The commit runs even after the failure message. Only an exception skips it, and
-                // that leaves the transaction open.
+                // The commit runs even after the failure message. An exception skips it, and the
+                // catch then commits what was written.
+                in_tx = false;
                 d_db.commit();
             } catch (Exception e) {
                 cont = 0;
                 error("ERROR AT INSERTING PENDING " + type + " INA FORMAT CAUSING " + e.Message, company);
+                if (in_tx) {
+                    d_db.commit();
+                }
             }
 
         }
@@ -315,12 +321,13 @@ namespace SolveVan {
 
         /// <summary>
         /// Turns a quantity with unit text into a number. Each run of characters other than digits
-        /// and "_" becomes one ".", and then the last character is dropped. For example, "12.5 Nos"
-        /// becomes "12.5." and then "12.5", and "3 Nos" becomes "3." and then "3".
+        /// and "_" becomes one ".", and then trailing dots are dropped. A leading "-" is kept. For
+        /// example, "12.5 Nos" becomes "12.5." and then "12.5", and "3 Nos" becomes "3." and then "3".
         /// </summary>
         String get_float_qty(String ip_qty) {
-            ip_qty = format_qty(ip_qty);
-            return ip_qty.Substring(0, ip_qty.Length - 1);
+            string sign = ip_qty.StartsWith("-") ? "-" : "";
+            ip_qty = format_qty(ip_qty.Substring(sign.Length));
+            return sign + ip_qty.TrimEnd('.');
         }
 
         String format_qty(string qty) {
@@ -364,15 +371,18 @@ namespace SolveVan {
             if (max_del_sno != null && max_del_sno != "") {
                 limit_val = Convert.ToInt32(max_del_sno);
             }
+            bool in_tx = false;
+            OdbcCommand odbccommand = null;
+            OdbcDataReader reader = null;
             try {
                 setup_company(company);
                 _mTallyCon.Open();
                 // Single quotes are doubled because the company name is spliced into the CALL
                 // text.
                 string safe_company = company == null ? company : company.Replace("'", "''");
-                OdbcCommand odbccommand = new OdbcCommand("CALL _TISCacheFinder('" + safe_company + "', " + limit_val + ")", _mTallyCon);
+                odbccommand = new OdbcCommand("CALL _TISCacheFinder('" + safe_company + "', " + limit_val + ")", _mTallyCon);
                 odbccommand.CommandType = CommandType.StoredProcedure;
-                OdbcDataReader reader = odbccommand.ExecuteReader();
+                reader = odbccommand.ExecuteReader();
                 if (reader.HasRows) {
                     fields = find_fields(reader);
                     // RecordsAffected is compared with the running count to find the last row. The
@@ -380,6 +390,7 @@ namespace SolveVan {
                     int rowAffected = reader.RecordsAffected;
                     int count = 0;
                     d_db.begin_transaction();
+                    in_tx = true;
                     while (reader.Read()) {
                         count++;
                         _mColumns.Clear();
@@ -423,8 +434,9 @@ namespace SolveVan {
                         }
                         setup_progress(count, rowAffected);
                     }
-                    // If an exception is thrown mid-loop, it is caught below without a commit.
-                    // Rows written so far stay in the open transaction.
+                    // If an exception is thrown mid-loop, the catch below commits the rows
+                    // written so far.
+                    in_tx = false;
                     d_db.commit();
                     error("Caches have been refreshed", company);
                 } else {
@@ -435,6 +447,18 @@ namespace SolveVan {
                 _mTallyCon.Close();
             } catch (Exception e) {
                 error(("error while re-fetch the catches causing " + e.Message).ToUpper(), company);
+                if (reader != null) {
+                    reader.Close();
+                }
+                if (odbccommand != null) {
+                    odbccommand.Dispose();
+                }
+                if (_mTallyCon != null) {
+                    _mTallyCon.Close();
+                }
+                if (in_tx) {
+                    d_db.commit();
+                }
             }
             // This runs outside the try, so the id range is recorded even when the log read failed
             // partway.
@@ -598,19 +622,23 @@ namespace SolveVan {
             if (d_db.has_rows(Variables.tb_voucher_bal)) {
                 d_db.delete(Variables.tb_voucher_bal);
             }
+            bool in_tx = false;
+            OdbcCommand odbccommand = null;
+            OdbcDataReader reader = null;
             try {
                 _mTallyCon.Open();
                 setup_company(company);
                 // The bill range bounds are spliced unquoted into the CALL, so they must be in a
                 // form the ODBC procedure accepts as literals.
-                OdbcCommand odbccommand = new OdbcCommand("CALL _TISBills(" + parse_bfrom + ", " + parse_bto + ")", _mTallyCon);
+                odbccommand = new OdbcCommand("CALL _TISBills(" + parse_bfrom + ", " + parse_bto + ")", _mTallyCon);
                 odbccommand.CommandType = CommandType.StoredProcedure;
-                OdbcDataReader reader = odbccommand.ExecuteReader();
+                reader = odbccommand.ExecuteReader();
                 if (reader.HasRows) {
                     int rowAffected = reader.RecordsAffected;
                     int count = 0;
                     fields = find_fields(reader);
                     d_db.begin_transaction();
+                    in_tx = true;
                     while (reader.Read()) {
                         string op_due_date = formatOdbcDate(null, reader, "BllDueDate");
                         count++;
@@ -637,6 +665,7 @@ namespace SolveVan {
                         }
                         setup_progress(count, rowAffected);
                     }
+                    in_tx = false;
                     d_db.commit();
                 }
                 reader.Close();
@@ -652,6 +681,18 @@ namespace SolveVan {
                 }
             } catch (Exception e) {
                 error("ERROR WHILE INSERTING OUT BALANCES CAUSING " + e.Message, company);
+                if (reader != null) {
+                    reader.Close();
+                }
+                if (odbccommand != null) {
+                    odbccommand.Dispose();
+                }
+                if (_mTallyCon != null) {
+                    _mTallyCon.Close();
+                }
+                if (in_tx) {
+                    d_db.commit();
+                }
             }
 
 
