@@ -1419,6 +1419,8 @@ namespace SolveVan
                         is_opened = false;
                     }
                     error(c_company + " is " + ((is_opened) ? "opened" : "not opened") + " in tally", "APCY Company open checker");
+                    OConnectReader.Close();
+                    OConnect.Close();
                 }
                 else
                 {
