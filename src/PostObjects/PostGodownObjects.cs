@@ -24,9 +24,9 @@ namespace SolveVan.PostObjects
         {
             this.manipulation = manipulation;
 
-            // Unlike categories, a null last alter id is not replaced with "0" here, so it goes
-            // into the SQL as an empty string.
-            this.lst_alter_id = lst_alter_id == null ? null : lst_alter_id.Replace("'", "''");
+            // As with categories, a null last alter id is replaced with "0" here, so every
+            // godown is newer than it.
+            this.lst_alter_id = lst_alter_id == null ? "0" : lst_alter_id.Replace("'", "''");
             
             this.is_vch_diff = is_vch_diff;
         }
