@@ -45,7 +45,10 @@ namespace SolveVan.PostObjects
             {
                 sql = "SELECT id FROM vouchers WHERE CAST(" + Variables.alter_id + " AS INTEGER) > '" + lst_alter_id +
                     "' ORDER BY  " + Variables.alter_id + " ASC ";
-                if (manipulation.execute_query(sql, null, "AND").HasRows || Variables.has_changes)
+                var probe = manipulation.execute_query(sql, null, "AND");
+                bool has_newer = probe.HasRows;
+                probe.Close();
+                if (has_newer || Variables.has_changes)
                 {
                     sql = "SELECT * FROM " + Variables.tb_temp_godowns +
                         " ORDER BY  " + Variables.alter_id + " ASC ";

@@ -33,9 +33,12 @@ namespace SolveVan.PostObjects
             {
                 query = "SELECT id FROM vouchers WHERE CAST(" + Variables.alter_id + " AS INTEGER) > '" + sql_text(lst_alter_id) + "' ORDER BY  " + Variables.alter_id + " ASC ";
                 // All groups are sent if any voucher is newer than lst_alter_id or has_changes is
-                // set. Otherwise an empty array comes back at once. This probe reader is never
-                // closed.
-                if (manipulation.execute_query(query, null, "AND").HasRows || Variables.has_changes)
+                // set. Otherwise an empty array comes back at once. The probe reader is closed
+                // once checked.
+                var probe = manipulation.execute_query(query, null, "AND");
+                bool has_newer = probe.HasRows;
+                probe.Close();
+                if (has_newer || Variables.has_changes)
                     query = "SELECT * FROM " + Variables.tb_groups + " ORDER BY  " + Variables.alter_id + " ASC ";
                 else
                     return json_array;

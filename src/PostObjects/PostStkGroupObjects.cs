@@ -46,9 +46,12 @@ namespace SolveVan.PostObjects
             {
                 sql = "SELECT id FROM vouchers WHERE CAST(" + Variables.alter_id + " AS INTEGER) > '" + lst_alter_id + 
                     "' ORDER BY  " + Variables.alter_id + " ASC ";
-                // Probes the vouchers table for newer rows; the probe's reader is never closed
-                // here.
-                if (manipulation.execute_query(sql, null, "AND").HasRows || Variables.has_changes)
+                // Probes the vouchers table for newer rows; the probe's reader is closed once
+                // checked.
+                var probe = manipulation.execute_query(sql, null, "AND");
+                bool has_newer = probe.HasRows;
+                probe.Close();
+                if (has_newer || Variables.has_changes)
                 {
                     sql = "SELECT * FROM " + Variables.tb_item_group + 
                         " ORDER BY  " + Variables.alter_id + " ASC ";
