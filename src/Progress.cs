@@ -678,7 +678,7 @@ namespace SolveVan
                 {
                     b_no = mCus_childRaw.Property("Bill No".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill No".ToUpper().Replace(" ", "")].ToString() : "",
                     b_type = mCus_childRaw.Property("Bill Type".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Type".ToUpper().Replace(" ", "")].ToString() : "",
-                    b_amount = mCus_childRaw.Property("Bill Date".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Date".ToUpper().Replace(" ", "")].ToString() : "",
+                    b_amount = mCus_childRaw.Property("Bill Amount".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Amount".ToUpper().Replace(" ", "")].ToString() : "",
                     b_date = mCus_childRaw.Property("Bill Date".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Date".ToUpper().Replace(" ", "")].ToString() : "",
                 };
                 bills.Add(billAlloc);
@@ -693,7 +693,7 @@ namespace SolveVan
             var mCus_child = _mBill_alloc;
             billAlloc.b_no = mCus_child.Property("Bill No".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill No".ToUpper().Replace(" ", "")].ToString() : "";
             billAlloc.b_type = mCus_child.Property("Bill Type".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Type".ToUpper().Replace(" ", "")].ToString() : "";
-            billAlloc.b_amount = mCus_child.Property("Bill Date".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
+            billAlloc.b_amount = mCus_child.Property("Bill Amount".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Amount".ToUpper().Replace(" ", "")].ToString() : "";
             billAlloc.b_date = mCus_child.Property("Bill Date".ToUpper().Replace(" ", "")) != null ? mCus_child["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
             bills.Add(billAlloc);
             return bills.ToArray();
@@ -945,7 +945,7 @@ namespace SolveVan
                 Newtonsoft.Json.Linq.JObject _mParseObj = _mParse as Newtonsoft.Json.Linq.JObject;
                 ItemGroupInfo Item_child = new ItemGroupInfo();
                 Item_child.child_name = _mParseObj.Property("Name".ToUpper().Replace(" ", "")) != null ? _mParseObj["Name".ToUpper().Replace(" ", "")].ToString() : "";
-                Item_child.parent_name = _mParseObj.Property("Parent".ToUpper().Replace(" ", "")) != null ? (_mParseObj["Parent".ToUpper().Replace(" ", "")].ToString().Contains("\u0004 ") ? (_mParseObj["Parent"].ToString().Replace("\u0004 ", "").ToString()) : _mParseObj["Parent"].ToString()) : "";
+                Item_child.parent_name = _mParseObj.Property("Parent".ToUpper().Replace(" ", "")) != null ? (_mParseObj["Parent".ToUpper().Replace(" ", "")].ToString().Contains("\u0004 ") ? (_mParseObj["Parent".ToUpper().Replace(" ", "")].ToString().Replace("\u0004 ", "").ToString()) : _mParseObj["Parent".ToUpper().Replace(" ", "")].ToString()) : "";
                 Item_child.item_group_closing = _mParseObj.Property("Closing".ToUpper().Replace(" ", "")) != null ? _mParseObj["Closing".ToUpper().Replace(" ", "")].ToString() : "";
                 Item_child.purc_qty = _mParseObj.Property("PurcQty".ToUpper().Replace(" ", "")) != null ? _mParseObj["PurcQty".ToUpper().Replace(" ", "")].ToString() : "";
                 Item_child.purc_value = _mParseObj.Property("PurcValue".ToUpper().Replace(" ", "")) != null ? _mParseObj["PurcValue".ToUpper().Replace(" ", "")].ToString() : "";
@@ -1295,7 +1295,7 @@ namespace SolveVan
                     customer.address = _mParseObj.Property("Address".ToUpper().Replace(" ", "")) != null ? _mParseObj["Address".ToUpper().Replace(" ", "")].ToString() : "";
                     customer.closing_balance = _mParseObj.Property("Closing Balance".ToUpper().Replace(" ", "")) != null ? _mParseObj["Closing Balance".ToUpper().Replace(" ", "")].ToString() : "";
                     customer.debit_turnover = _mParseObj.Property("Dedit Turnover".ToUpper().Replace(" ", "")) != null ? _mParseObj["Dedit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
-                    customer.credit_turnover = _mParseObj.Property("Credit Turnover") != null ? _mParseObj["Credit Turnover"].ToString() : "";
+                    customer.credit_turnover = _mParseObj.Property("Credit Turnover".ToUpper().Replace(" ", "")) != null ? _mParseObj["Credit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
                     customer.contact_person = _mParseObj.Property("Contact Person".ToUpper().Replace(" ", "")) != null ? _mParseObj["Contact Person".ToUpper().Replace(" ", "")].ToString() : "";
                     customer.opening_balance = _mParseObj.Property("Opening Balance".ToUpper().Replace(" ", "")) != null ? _mParseObj["Opening Balance".ToUpper().Replace(" ", "")].ToString() : "";
                     customer.credit_days = _mParseObj.Property("Credit days".ToUpper().Replace(" ", "")) != null ? _mParseObj["Credit days".ToUpper().Replace(" ", "")].ToString() : "";
@@ -1324,7 +1324,7 @@ namespace SolveVan
                 customer.address = _mParseObj.Property("Address".ToUpper().Replace(" ", "")) != null ? _mParseObj["Address".ToUpper().Replace(" ", "")].ToString() : "";
                 customer.closing_balance = _mParseObj.Property("Closing Balance".ToUpper().Replace(" ", "")) != null ? _mParseObj["Closing Balance".ToUpper().Replace(" ", "")].ToString() : "";
                 customer.debit_turnover = _mParseObj.Property("Dedit Turnover".ToUpper().Replace(" ", "")) != null ? _mParseObj["Dedit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
-                customer.credit_turnover = _mParseObj.Property("Credit Turnover") != null ? _mParseObj["Credit Turnover"].ToString() : "";
+                customer.credit_turnover = _mParseObj.Property("Credit Turnover".ToUpper().Replace(" ", "")) != null ? _mParseObj["Credit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
                 customer.contact_person = _mParseObj.Property("Contact Person".ToUpper().Replace(" ", "")) != null ? _mParseObj["Contact Person".ToUpper().Replace(" ", "")].ToString() : "";
                 customer.opening_balance = _mParseObj.Property("Opening Balance".ToUpper().Replace(" ", "")) != null ? _mParseObj["Opening Balance".ToUpper().Replace(" ", "")].ToString() : "";
                 customer.credit_days = _mParseObj.Property("Credit days".ToUpper().Replace(" ", "")) != null ? _mParseObj["Credit days".ToUpper().Replace(" ", "")].ToString() : "";
