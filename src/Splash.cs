@@ -56,9 +56,9 @@ namespace SolveVan
             try
             {
                 String userName = Environment.UserDomainName + "\\" + Environment.UserName;
-                RegistrySecurity rs = new RegistrySecurity();
-                rs.AddAccessRule(new RegistryAccessRule(userName, RegistryRights.SetValue | RegistryRights.CreateSubKey | RegistryRights.ReadPermissions | RegistryRights.ChangePermissions, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
                 RegistryKey rk = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                RegistrySecurity rs = rk.GetAccessControl();
+                rs.AddAccessRule(new RegistryAccessRule(userName, RegistryRights.SetValue | RegistryRights.CreateSubKey | RegistryRights.ReadPermissions | RegistryRights.ChangePermissions, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
                 // The ACL built above is applied to the Run key before the value is written.
                 rk.SetAccessControl(rs);
                 // The value is rewritten on every launch, so login keeps starting the executable
