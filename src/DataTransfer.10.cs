@@ -621,7 +621,7 @@ namespace SolveVan
         #region Common Functions
         public void setup_company(string company)
         {
-            string reqCompany = "<ENVELOPE><HEADER><TALLYREQUEST>Export Data</TALLYREQUEST></HEADER><BODY><EXPORTDATA><REQUESTDESC><REPORTNAME>TS ExpCurrentComp</REPORTNAME><STATICVARIABLES><SVCURRENTCOMPANY>" + company + "</SVCURRENTCOMPANY></STATICVARIABLES></REQUESTDESC></EXPORTDATA></BODY></ENVELOPE>"; ;
+            string reqCompany = "<ENVELOPE><HEADER><TALLYREQUEST>Export Data</TALLYREQUEST></HEADER><BODY><EXPORTDATA><REQUESTDESC><REPORTNAME>TS ExpCurrentComp</REPORTNAME><STATICVARIABLES><SVCURRENTCOMPANY>" + EntityConversion(company) + "</SVCURRENTCOMPANY></STATICVARIABLES></REQUESTDESC></EXPORTDATA></BODY></ENVELOPE>"; ;
             UseWebRequest("ExpCurrentComp", reqCompany);
         }
 

@@ -1376,7 +1376,7 @@ namespace SolveVan
                                                         "<REPORTNAME>TS " + task + "</REPORTNAME>" +
                                                             "<STATICVARIABLES>" +
                                                                 "<EXPLODEFLAG>Yes</EXPLODEFLAG>" +
-                                                                "<SVCURRENTCOMPANY>" + company + "</SVCURRENTCOMPANY>" +
+                                                                "<SVCURRENTCOMPANY>" + this.EntityConversion(company) + "</SVCURRENTCOMPANY>" +
                                                                 "<SVEXPORTFORMAT>$$SysName:XML</SVEXPORTFORMAT>" +
                                                             "</STATICVARIABLES>" +
                                                     "</REQUESTDESC>" +

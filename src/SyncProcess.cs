@@ -94,7 +94,7 @@ namespace SolveVan
         {
             xmlString = "<ENVELOPE><HEADER><TALLYREQUEST>Export Data</TALLYREQUEST></HEADER>" +
                 "<BODY><EXPORTDATA><REQUESTDESC><REPORTNAME>TS " + task + "</REPORTNAME>" +
-                "<STATICVARIABLES><EXPLODEFLAG>Yes</EXPLODEFLAG><SVCURRENTCOMPANY>" + company +
+                "<STATICVARIABLES><EXPLODEFLAG>Yes</EXPLODEFLAG><SVCURRENTCOMPANY>" + EntityConversion(company) +
                 "</SVCURRENTCOMPANY><SVEXPORTFORMAT>$$SysName:XML</SVEXPORTFORMAT></STATICVARIABLES>" +
                 "</REQUESTDESC></EXPORTDATA></BODY></ENVELOPE>";
 
@@ -422,10 +422,10 @@ namespace SolveVan
             string master_var = "649676", alter_var = "0";
             var status = new { last_alter_id = "1234567890", server_key = NewDetails._mapi_key, client_key = acc_token, company_guid = comGuid };
             string result = go_to_server(_base_url + "get_master_alter", JsonConvert.SerializeObject(status).ToString());
-            if (result != null)
+            if (result != null && result.StartsWith("{"))
             {
-                // A non-JSON reply, including the exception text from go_to_server, makes this
-                // parse throw. The method has no handler for that.
+                // Only replies that start with "{" are parsed, so a non-JSON reply, including the
+                // exception text from go_to_server, is skipped.
                 JObject obj = JObject.Parse(result);
                 if (obj["status"].ToString() == "1")
                 {
@@ -471,11 +471,9 @@ namespace SolveVan
         {
             List<string> errorList = new List<string>();
 
-            // The company name is concatenated into the XML unescaped. A name containing "&" or
-            // "<" would make the request XML invalid.
             xmlString = "<ENVELOPE><HEADER><TALLYREQUEST>Export Data</TALLYREQUEST></HEADER>" +
                 "<BODY><EXPORTDATA><REQUESTDESC><REPORTNAME>TS " + task + "</REPORTNAME>" +
-                "<STATICVARIABLES><EXPLODEFLAG>Yes</EXPLODEFLAG><SVCURRENTCOMPANY>" + company +
+                "<STATICVARIABLES><EXPLODEFLAG>Yes</EXPLODEFLAG><SVCURRENTCOMPANY>" + EntityConversion(company) +
                 "</SVCURRENTCOMPANY><ParamMaster>" + masterCNT.ToString() + "</ParamMaster><ParamAlter>" + alterCNT.ToString() + "</ParamAlter><SVEXPORTFORMAT>$$SysName:XML</SVEXPORTFORMAT></STATICVARIABLES>" +
                 "</REQUESTDESC></EXPORTDATA></BODY></ENVELOPE>";
 
@@ -653,9 +651,8 @@ namespace SolveVan
                     // "DEDITTURNOVER". The same spelling is used by every turnover reader in this
                     // class.
                     temp_1.debit_turnover = (_mPartiesObject.Property("Dedit Turnover".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Dedit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
-                    // Unlike the other fields, this key is looked up as "Credit Turnover" with a
-                    // space and mixed case, not as "CREDITTURNOVER".
-                    temp_1.credit_turnover = (_mPartiesObject.Property("Credit Turnover") != null) ? _mPartiesObject["Credit Turnover"].ToString() : "";
+                    // Like the other fields, this key is looked up as "CREDITTURNOVER".
+                    temp_1.credit_turnover = (_mPartiesObject.Property("Credit Turnover".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Credit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
                     temp_1.contact_person = (_mPartiesObject.Property("Contact Person".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Contact Person".ToUpper().Replace(" ", "")].ToString() : "";
                     temp_1.opening_balance = (_mPartiesObject.Property("Opening Balance".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Opening Balance".ToUpper().Replace(" ", "")].ToString() : "";
                     temp_1.credit_days = (_mPartiesObject.Property("Credit days".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Credit days".ToUpper().Replace(" ", "")].ToString() : "";
@@ -686,7 +683,7 @@ namespace SolveVan
                 temp_1.address = (_mPartiesObject.Property("Address".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Address".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.closing_balance = (_mPartiesObject.Property("Closing Balance".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Closing Balance".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.debit_turnover = (_mPartiesObject.Property("Dedit Turnover".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Dedit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
-                temp_1.credit_turnover = (_mPartiesObject.Property("Credit Turnover") != null) ? _mPartiesObject["Credit Turnover"].ToString() : "";
+                temp_1.credit_turnover = (_mPartiesObject.Property("Credit Turnover".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Credit Turnover".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.contact_person = (_mPartiesObject.Property("Contact Person".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Contact Person".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.opening_balance = (_mPartiesObject.Property("Opening Balance".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Opening Balance".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.credit_days = (_mPartiesObject.Property("Credit days".ToUpper().Replace(" ", "")) != null) ? _mPartiesObject["Credit days".ToUpper().Replace(" ", "")].ToString() : "";
@@ -1095,11 +1092,11 @@ namespace SolveVan
                 JToken LedgerArr = JToken.Parse(_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")].ToString());
                 if (LedgerArr is JArray)
                 {
-                    temp.ledger_details = getLedger((JArray)_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")]);
+                    temp.ledger_details = getLedger((JArray)LedgerArr);
                 }
                 else if (LedgerArr is JObject)
                 {
-                    temp.ledger_details = getLedger_Obj((JObject)_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")]);
+                    temp.ledger_details = getLedger_Obj((JObject)LedgerArr);
                 }
             }
 
@@ -1165,13 +1162,11 @@ namespace SolveVan
                         JToken LedgerArr = JToken.Parse(_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")].ToString());
                         if (LedgerArr is JArray)
                         {
-                            // This casts the original token rather than the re-parsed LedgerArr.
-                            // Both have the same shape, so the type test above still holds.
-                            temp.ledger_details = getLedger((JArray)_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")]);
+                            temp.ledger_details = getLedger((JArray)LedgerArr);
                         }
                         else if (LedgerArr is JObject)
                         {
-                            temp.ledger_details = getLedger_Obj((JObject)_mCurrObj["Ledger Details".ToUpper().Replace(" ", "")]);
+                            temp.ledger_details = getLedger_Obj((JObject)LedgerArr);
                         }
                     }
 
@@ -1311,8 +1306,8 @@ namespace SolveVan
                 BillAllocation temp = new BillAllocation();
                 temp.b_no = (d.Property("Bill No".ToUpper().Replace(" ", "")) != null) ? d["Bill No".ToUpper().Replace(" ", "")].ToString() : "";
                 temp.b_type = (d.Property("Bill Type".ToUpper().Replace(" ", "")) != null) ? d["Bill Type".ToUpper().Replace(" ", "")].ToString() : "";
-                // b_amount is filled from the BILLDATE key, the same source as b_date.
-                temp.b_amount = (d.Property("Bill Date".ToUpper().Replace(" ", "")) != null) ? d["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
+                // b_amount is filled from the BILLAMOUNT key.
+                temp.b_amount = (d.Property("Bill Amount".ToUpper().Replace(" ", "")) != null) ? d["Bill Amount".ToUpper().Replace(" ", "")].ToString() : "";
                 temp.b_date = (d.Property("Bill Date".ToUpper().Replace(" ", "")) != null) ? d["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
                 _mAlloc_bills.Add(temp);
             }
@@ -1325,8 +1320,8 @@ namespace SolveVan
             JObject d = _mBill_alloc;
             temp.b_no = (d.Property("Bill No".ToUpper().Replace(" ", "")) != null) ? d["Bill No".ToUpper().Replace(" ", "")].ToString() : "";
             temp.b_type = (d.Property("Bill Type".ToUpper().Replace(" ", "")) != null) ? d["Bill Type".ToUpper().Replace(" ", "")].ToString() : "";
-            // As in alloc_bills, b_amount is read from BILLDATE.
-            temp.b_amount = (d.Property("Bill Date".ToUpper().Replace(" ", "")) != null) ? d["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
+            // As in alloc_bills, b_amount is read from BILLAMOUNT.
+            temp.b_amount = (d.Property("Bill Amount".ToUpper().Replace(" ", "")) != null) ? d["Bill Amount".ToUpper().Replace(" ", "")].ToString() : "";
             temp.b_date = (d.Property("Bill Date".ToUpper().Replace(" ", "")) != null) ? d["Bill Date".ToUpper().Replace(" ", "")].ToString() : "";
             _mAlloc_bills.Add(temp);
 
@@ -1566,8 +1561,8 @@ namespace SolveVan
                 {
                     ItemGroupInfo temp_1 = new ItemGroupInfo();
                     temp_1.child_name = (_mItems.Property("Name".ToUpper().Replace(" ", "")) != null) ? _mItems["Name".ToUpper().Replace(" ", "")].ToString() : "";
-                    // Removes the U+0004-plus-space prefix. The object branch below looks up
-                    // "Parent" in mixed case for its replacement value.
+                    // Removes the U+0004-plus-space prefix. The object branch below does the
+                    // same.
                     temp_1.parent_name = (_mItems.Property("Parent".ToUpper().Replace(" ", "")) != null) ? (_mItems["Parent".ToUpper().Replace(" ", "")].ToString().Contains("\u0004 ")) ? _mItems["Parent".ToUpper().Replace(" ", "")].ToString().Replace("\u0004 ", "").ToString() : _mItems["Parent".ToUpper().Replace(" ", "")].ToString() : "";
                     temp_1.item_group_closing = (_mItems.Property("Closing".ToUpper().Replace(" ", "")) != null) ? _mItems["Closing".ToUpper().Replace(" ", "")].ToString() : "";
                     temp_1.purc_qty = (_mItems.Property("PurcQty".ToUpper().Replace(" ", "")) != null) ? _mItems["PurcQty".ToUpper().Replace(" ", "")].ToString() : "";
@@ -1583,9 +1578,8 @@ namespace SolveVan
                 JObject _mItems = (JObject)temp;
                 ItemGroupInfo temp_1 = new ItemGroupInfo();
                 temp_1.child_name = (_mItems.Property("Name".ToUpper().Replace(" ", "")) != null) ? _mItems["Name".ToUpper().Replace(" ", "")].ToString() : "";
-                // The presence test uses "PARENT" but the read uses "Parent". JObject keys are
-                // case-sensitive, so this relies on the converted key matching "Parent" exactly.
-                temp_1.parent_name = (_mItems.Property("Parent".ToUpper().Replace(" ", "")) != null) ? (_mItems["Parent".ToUpper().Replace(" ", "")].ToString().Contains("\u0004 ")) ? _mItems["Parent"].ToString().Replace("\u0004 ", "").ToString() : _mItems["Parent"].ToString() : "";
+                // The presence test and the reads all use "PARENT".
+                temp_1.parent_name = (_mItems.Property("Parent".ToUpper().Replace(" ", "")) != null) ? (_mItems["Parent".ToUpper().Replace(" ", "")].ToString().Contains("\u0004 ")) ? _mItems["Parent".ToUpper().Replace(" ", "")].ToString().Replace("\u0004 ", "").ToString() : _mItems["Parent".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.item_group_closing = (_mItems.Property("Closing".ToUpper().Replace(" ", "")) != null) ? _mItems["Closing".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.purc_qty = (_mItems.Property("PurcQty".ToUpper().Replace(" ", "")) != null) ? _mItems["PurcQty".ToUpper().Replace(" ", "")].ToString() : "";
                 temp_1.purc_value = (_mItems.Property("PurcValue".ToUpper().Replace(" ", "")) != null) ? _mItems["PurcValue".ToUpper().Replace(" ", "")].ToString() : "";
