@@ -45,9 +45,9 @@ namespace SolveVan
                 MessageBox.Show("Please click 'COPY FILE LOCATION' button to select tcp path.", "Select File!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            MessageBox.Show("Before we finish, please make sure that you should be able to configure this app to see your live data without any interruption.\n\nAre you sure to proceed?", "TCP configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            // The question's answer is never read, so both Yes and No start the licence check. The
-            // IsBusy guard stops a second start while one is already running.
+            if (MessageBox.Show("Before we finish, please make sure that you should be able to configure this app to see your live data without any interruption.\n\nAre you sure to proceed?", "TCP configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+            // The IsBusy guard stops a second start while one is already running.
             if (!bg_tally_finder.IsBusy)
                 bg_tally_finder.RunWorkerAsync();
         }
@@ -121,7 +121,8 @@ namespace SolveVan
                 MessageBox.Show("Please click 'COPY FILE LOCATION' button to select tcp path.", "Select File!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            MessageBox.Show("Before we finish, please make sure that you should be able to configure this app to see your live data without any interruption.\n\nAre you sure to proceed?", "TCP configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (MessageBox.Show("Before we finish, please make sure that you should be able to configure this app to see your live data without any interruption.\n\nAre you sure to proceed?", "TCP configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
             if (!bg_tally_finder.IsBusy)
                 bg_tally_finder.RunWorkerAsync();
         }
