@@ -205,9 +205,9 @@ namespace SolveVan
             {
                 if (txt_interval.Enabled)
                 {
-                    // The range is 15 to 1440 minutes, both ends allowed. int.Parse throws on text
-                    // that overflows int, since the key filter allows any number of digits.
-                    if (txt_interval.Text == "" || int.Parse(txt_interval.Text) < 15 || int.Parse(txt_interval.Text) > 1440)
+                    // The range is 15 to 1440 minutes, both ends allowed. Text that does not parse
+                    // as an int, such as a value too long for it, counts as out of range.
+                    if (txt_interval.Text == "" || parseInterval(txt_interval.Text) < 15 || parseInterval(txt_interval.Text) > 1440)
                     {
                         txt_interval.Text = "";
                         txt_interval.Focus();
@@ -218,7 +218,7 @@ namespace SolveVan
                         {
                             // The mobile range is 5 to 180 minutes, both ends allowed. The same
                             // parse rule applies as for the desktop interval.
-                            if (txt_mob_sync.Text == "" || int.Parse(txt_mob_sync.Text) < 5 || int.Parse(txt_mob_sync.Text) > 180)
+                            if (txt_mob_sync.Text == "" || parseInterval(txt_mob_sync.Text) < 5 || parseInterval(txt_mob_sync.Text) > 180)
                             {
                                 txt_mob_sync.Text = "";
                                 txt_mob_sync.Focus();
@@ -239,7 +239,7 @@ namespace SolveVan
                 {
                     if (txt_mob_sync.Enabled)
                     {
-                        if (txt_mob_sync.Text == "" || int.Parse(txt_mob_sync.Text) < 5 || int.Parse(txt_mob_sync.Text) > 180)
+                        if (txt_mob_sync.Text == "" || parseInterval(txt_mob_sync.Text) < 5 || parseInterval(txt_mob_sync.Text) > 180)
                         {
                             txt_mob_sync.Text = "";
                             txt_mob_sync.Focus();
@@ -256,6 +256,11 @@ namespace SolveVan
                     }
                 }
             }
+        }
+        private static int parseInterval(string text)
+        {
+            int value;
+            return int.TryParse(text, out value) ? value : -1;
         }
         private void updatePort()
         {
