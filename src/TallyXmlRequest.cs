@@ -146,7 +146,7 @@ namespace SolveVan
             "<DESC>" +
             "<STATICVARIABLES>" +
             "<SVEXPORTFORMAT>$$SysName: XML </SVEXPORTFORMAT> " +
-            "<SVCURRENTCOMPANY TYPE = \"STRING\" > " + NewDetails.format_conversion(company_name) + "</ SVCURRENTCOMPANY >" +
+            "<SVCURRENTCOMPANY TYPE = \"STRING\" > " + NewDetails.format_conversion(company_name) + "</SVCURRENTCOMPANY>" +
             "<SVFROMDATE TYPE = \"DATE\"> " + from_date + " </SVFROMDATE>" +
             "<SVTODATE TYPE = \"DATE\"> " + to_date + " </SVTODATE>" +
             "</STATICVARIABLES>" +
