@@ -174,7 +174,7 @@ namespace SolveVan
                     {
                         FileName = "cmd.exe",
                         Verb = "runas",
-                        Arguments = "/c " + cmd_path,
+                        Arguments = "/c \"" + cmd_path + "\"",
                         WindowStyle = ProcessWindowStyle.Hidden,
                         CreateNoWindow = true,
                         UseShellExecute = false,
@@ -208,7 +208,7 @@ namespace SolveVan
                     Process.Start(new ProcessStartInfo()
                     {
                         FileName = process_path,
-                        Arguments = global_path,
+                        Arguments = "\"" + global_path + "\"",
                         CreateNoWindow = true,
                         WindowStyle = ProcessWindowStyle.Hidden
                     });
@@ -657,7 +657,7 @@ namespace SolveVan
         }
         private string installed_path()
         {
-            var loc = Directory.GetCurrentDirectory();
+            var loc = Application.StartupPath;
             return install = loc;
         }
 
