@@ -170,7 +170,7 @@ namespace SolveVan
                     File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.appdata\\.appcomp.txt");
                     File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\.appdata\\.db_checker.txt");
                 }
-                catch (FileNotFoundException file)
+                catch (IOException file)
                 {
                     _mProcess.error("Error identified while creating company : " + file.ToString());
                 }
