@@ -791,15 +791,15 @@ namespace SolveVan
                     {
                         a++;
                         ledger_id = formatValues(setOdbcValues(_mRead, "$MasterId"));
-                        JObject happy = new JObject();
-                        happy[Variables.party_id] = ledger_id;
+                        JObject party_where = new JObject();
+                        party_where[Variables.party_id] = ledger_id;
                         _mColumns.Clear();
                         _mColumns.Add(Variables.l_name, formatValues(setOdbcValues(_mRead, "$Name")));
-                        d_db.update(Variables.tb_voucher_ledger, _mColumns, happy);
+                        d_db.update(Variables.tb_voucher_ledger, _mColumns, party_where);
                         _mColumns.Clear();
                         _mColumns.Add(Variables.name, formatValues(setOdbcValues(_mRead, "$Name")));
                         _mColumns.Add(Variables.parent, formatValues(setOdbcValues(_mRead, "$Parent")));
-                        d_db.update(Variables.tb_vouchers, _mColumns, happy);
+                        d_db.update(Variables.tb_vouchers, _mColumns, party_where);
                         #region OLD
                         _mColumns.Clear();
                         _mColumns.Add(Variables.customer_name, formatValues(setOdbcValues(_mRead, "$Name")));
@@ -814,11 +814,11 @@ namespace SolveVan
                         _mColumns.Add(Variables.price_list, formatValues(setOdbcValues(_mRead, "$PriceLevel")));
                          _mColumns.Add(Variables.contact_person, formatValues(setOdbcValues(_mRead, "$LedgerContact")));
                         _mColumns.Add(Variables.c_time, formatValues(DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss")));
-                        JObject hai = new JObject();
-                        hai[Variables.master_id] = ledger_id;
+                        JObject ledger_where = new JObject();
+                        ledger_where[Variables.master_id] = ledger_id;
                         // The status becomes positive when at least one ledger row was updated. A
                         // ledger with no local row is logged but does not stop the loop.
-                        ret = d_db.update(Variables.tb_ledger, _mColumns, hai);
+                        ret = d_db.update(Variables.tb_ledger, _mColumns, ledger_where);
                         if (ret > 0)
                         {
                             status = ret;
