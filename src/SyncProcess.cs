@@ -1256,7 +1256,7 @@ namespace SolveVan
                     if (bill_allocs is JArray)
                     {
                         JArray _mBill_alloc = (JArray)bill_allocs;
-                        temp.bill_alloc = alloc_bills((JArray)_mBill_alloc);
+                        temp.bill_alloc = alloc_bills(_mBill_alloc);
                     }
                     else if (bill_allocs is JObject)
                     {
@@ -1285,7 +1285,7 @@ namespace SolveVan
                 if (bill_allocs is JArray)
                 {
                     JArray _mBill_alloc = (JArray)bill_allocs;
-                    temp.bill_alloc = alloc_bills((JArray)_mBill_alloc);
+                    temp.bill_alloc = alloc_bills(_mBill_alloc);
                 }
                 else if (bill_allocs is JObject)
                 {
