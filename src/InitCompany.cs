@@ -180,7 +180,7 @@ namespace SolveVan
 
         //DA6 Send and Get CompanyID from Server --------END
 
-        //DA#22 Main process of sending Company Information ---------- START
+        //Main process of sending Company Information ---------- START
         private int send_company()
         {
             int send_status = 0;
@@ -209,10 +209,10 @@ namespace SolveVan
             return send_status;
         }
 
-        //DA#22 Main process of sending Company Information ---------- END
+        //Main process of sending Company Information ---------- END
 
-        //DA#23 Main ODBC XML request for Fetching --------------- START
-        //DA#24 Gets COMPANY details as XML request as per company Start date and End date --- START
+        //Main ODBC XML request for Fetching --------------- START
+        //Gets COMPANY details as XML request as per company Start date and End date --- START
         private int set_company_xml(string book_from, string book_to, string company, string c_number, string guid)
         {
             int cmpStatus = 0;
@@ -236,7 +236,7 @@ namespace SolveVan
                         int rootCount = root.ChildNodes.Count;
                         if (rootCount > 0)
                         {
-                            //DA#24.1 Read Each Child nodes with their COMPANY INDEX --------------- START
+                            //Read Each Child nodes with their COMPANY INDEX --------------- START
                             dcb.begin_transaction(); //BEGIN	
                             for (int i = 0; i < rootCount; ++i)
                             {
@@ -276,9 +276,9 @@ namespace SolveVan
                                 _mColumns.Add(Variables.is_upadated, formatValues(helper.Encrypt("1")));
                                 _mColumns.Add(Variables.tz_info, formatValues(helper.Encrypt(setup_time(u_time))));
                                 _mColumns.Add(Variables.db_name, formatValues(helper.Encrypt(db_name)));
-                                //DA#24.1 Read Each Child nodes with their COMPANY INDEX --------------- END
+                                //Read Each Child nodes with their COMPANY INDEX --------------- END
 
-                                //DA#24.2 Checking in Ofle DB and insert update----------- START START
+                                //Checking in Ofle DB and insert update----------- START START
                                 JObject jCmp = new JObject();
                                 jCmp[Variables.guid] = formatValues(helper.Encrypt(read_from_xml_text(child, "GUID")));
                                 jCmp[Variables.master_id] = formatValues(helper.Encrypt(read_from_xml_text(child, "COMPANYNUMBER")));
@@ -311,7 +311,7 @@ namespace SolveVan
                                     local_company_id = dcb.insert_id(Variables.tb_company);
                                     dcb.update(Variables.tb_company, new Dictionary<string, string> { { Variables.unique_id, formatValues(helper.Encrypt(local_company_id)) } }, jCmp);
                                 }
-                                //DA#24.2 Checking in Ofle DB and insert update----------- START END
+                                //Checking in Ofle DB and insert update----------- START END
                             }
                             dcb.commit(); //END END
                             if (cmpStatus > 0)
@@ -340,13 +340,13 @@ namespace SolveVan
             }
             catch (Exception e)
             {
-                //DA#24.3 Catch Block Error Handling ---------- START
+                //Catch Block Error Handling ---------- START
                 error("ERROR AT GETTING PRIMARY COMPANY INFO CAUSING " + e.ToString(), company);
-                //DA#24.3 Catch Block Error Handling ---------- END
+                //Catch Block Error Handling ---------- END
             }
             return cmpStatus;
         }
-        //DA#24 Gets COMPANY details as XML request as per company Start date and End date --- END
+        //Gets COMPANY details as XML request as per company Start date and End date --- END
 
         private void postCompany(DCBManipulation manipulation, JObject jo_lst_id, string local_company_id) {
             try {
@@ -431,13 +431,13 @@ namespace SolveVan
             return return_value.ToString();
         }
 
-        //DA#26 Fetch Company details through Tally ODBC API -------- START
+        //Fetch Company details through Tally ODBC API -------- START
         private int set_company_ODBC(string book_from, string book_to, string company, string c_number, string guid)
         {
             int cmpStatus = 0;
             try
             {
-                //DA#26.1 setup query and fetch and close-------- START
+                //setup query and fetch and close-------- START
                 OdbcCommand _mCommand = tally_con.CreateCommand();
                 string query = "";
                 query = "SELECT $Name, $BasicCompanyFormalName,$guid,$CompanyNumber,"
@@ -454,21 +454,21 @@ namespace SolveVan
                 _mCommand.CommandText = query;
                 OdbcDataReader _mRead = _mCommand.ExecuteReader();
                 
-                //DA#26.1 setup query and fetch and close-------- END
+                //setup query and fetch and close-------- END
 
                 if (_mRead.HasRows)
                 {
                     //---------------------//----------------------
-                    //DA#26.2 Find data reader fields ----------------- START
+                    //Find data reader fields ----------------- START
                     fields = find_fields(_mRead);
-                    //DA#26.2 Find data reader fields ----------------- END
+                    //Find data reader fields ----------------- END
                     //---------------------//----------------------
                     dcb.begin_transaction();
                     while (_mRead.Read())
                     {
-                        //DA#26.3 Prepares column and Checks for Existance Update or Insertion
+                        //Prepares column and Checks for Existance Update or Insertion
                         _mColumns.Clear();
-                        //DA#26.3 Prepares column and Checks for Existance Update or Insertion
+                        //Prepares column and Checks for Existance Update or Insertion
                         _mColumns.Add(Variables.company_name, formatValues(helper.Encrypt(setOdbcValues(_mRead, "$Name"))));
                         _mColumns.Add(Variables.basic_name, formatValues(helper.Encrypt(setOdbcValues(_mRead, "$BasicCompanyFormalName"))));
                         _mColumns.Add(Variables.add_1, formatValues(helper.Encrypt(setOdbcValues(_mRead, "$_Address1"))));
@@ -500,29 +500,29 @@ namespace SolveVan
                         _mColumns.Add(Variables.version, formatValues(helper.Encrypt(NewDetails.get_current_version())));
                         _mColumns.Add(Variables.is_upadated, formatValues(helper.Encrypt("1")));
                         _mColumns.Add(Variables.tz_info, formatValues(helper.Encrypt(setup_time(u_time))));
-                        //DA#26.3 Prepares column and Checks for Existance Update or Insertion
+                        //Prepares column and Checks for Existance Update or Insertion
 
-                        //DA#26.4 Insertion and Update in FLE --------- START
+                        //Insertion and Update in FLE --------- START
                         JObject jCmp = new JObject();
                         jCmp[Variables.guid] = formatValues(helper.Encrypt(setOdbcValues(_mRead, "$guid")));
                         jCmp[Variables.master_id] = formatValues(helper.Encrypt(setOdbcValues(_mRead, "$CompanyNumber")));
                         if (dcb.get_where(Variables.tb_company, jCmp))
                         {
-                            //DA#26.4.1 if row exists then Update process -------- START
+                            //if row exists then Update process -------- START
                             _mColumns.Add(Variables.m_time, formatValues(DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")));
                             cmpStatus = dcb.update(Variables.tb_company, _mColumns, jCmp);
-                            //DA#26.4.2 if row exists then Update process -------- END
+                            //if row exists then Update process -------- END
                         }
                         else
                         {
-                            //DA#26.4.2 if row not exists then Insert process -------- START
+                            //if row not exists then Insert process -------- START
                             _mColumns.Add(Variables.guid, formatValues(helper.Encrypt(setOdbcValues(_mRead, "$guid"))));
                             _mColumns.Add(Variables.master_id, formatValues(helper.Encrypt(setOdbcValues(_mRead, "$CompanyNumber"))));
                             _mColumns.Add(Variables.c_time, formatValues(DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")));
                             cmpStatus = dcb.insert(Variables.tb_company, _mColumns);
-                            //DA#26.4.2 if row not exists then Insert process -------- END
+                            //if row not exists then Insert process -------- END
                         }
-                        //DA#26.4 Insertion and Update in FLE ---------END
+                        //Insertion and Update in FLE ---------END
                     }
                     dcb.commit();
                 }
@@ -534,11 +534,11 @@ namespace SolveVan
             {
                 error("ERROR FETCHING COMPANY DETAILS " + e.ToString(), company);
             }
-            //DA#26.5 return processed function state ------- END
+            //return processed function state ------- END
             return cmpStatus;
-        } //DA#26 Fetch Company details through Tally ODBC API
+        } //Fetch Company details through Tally ODBC API
 
-        //DA#23 Main ODBC XML request for Fetching --------------- END
+        //Main ODBC XML request for Fetching --------------- END
 
         //DAx1 setup_time from current company id ------------- START
         private string setup_time(TimeZoneInfo u_time)
