@@ -284,10 +284,13 @@ namespace SolveVan.Tests
         static void Ui(Action body)
         {
             var stuck = new System.Collections.Generic.List<string>();
+            var seen = new System.Collections.Generic.HashSet<Form>();
             var watchdog = new System.Windows.Forms.Timer { Interval = 3000, Enabled = true };
             watchdog.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.GetType().Name == "MessageBoxForm").ToList())
+                // a box is given up on at its second sighting, so that an answer due in the same
+                // pass of timers (after the UI thread was busy) still comes first
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.GetType().Name == "MessageBoxForm" && !seen.Add(f)).ToList())
                 {
                     stuck.Add(Get<string>(f, "msgbox_text"));
                     f.DialogResult = DialogResult.Cancel;
