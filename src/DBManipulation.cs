@@ -105,6 +105,16 @@ namespace SolveVan
             command.Dispose();
             return Reader;
         }
+        /// <summary>
+        /// Whether the query returns any row (has_rows takes a table); its reader is closed
+        /// before returning.
+        /// </summary>
+        public bool query_has_rows(string query) {
+            SQLiteDataReader reader = execute_query(query, null);
+            bool rows = reader.HasRows;
+            reader.Close();
+            return rows;
+        }
         public void execute_non_query(string query) {
             SQLiteCommand cmd = _mSQLConn.CreateCommand();
             cmd.CommandText = query;

@@ -45,10 +45,7 @@ namespace SolveVan.PostObjects
             {
                 sql = "SELECT id FROM vouchers WHERE CAST(" + Variables.alter_id + " AS INTEGER) > '" + lst_alter_id +
                     "' ORDER BY  " + Variables.alter_id + " ASC ";
-                var probe = manipulation.execute_query(sql, null, "AND");
-                bool has_newer = probe.HasRows;
-                probe.Close();
-                if (has_newer || Variables.has_changes)
+                if (manipulation.query_has_rows(sql) || Variables.has_changes)
                 {
                     sql = "SELECT * FROM " + Variables.tb_temp_godowns +
                         " ORDER BY  " + Variables.alter_id + " ASC ";

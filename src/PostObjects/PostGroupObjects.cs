@@ -35,10 +35,7 @@ namespace SolveVan.PostObjects
                 // All groups are sent if any voucher is newer than lst_alter_id or has_changes is
                 // set. Otherwise an empty array comes back at once. The probe reader is closed
                 // once checked.
-                var probe = manipulation.execute_query(query, null, "AND");
-                bool has_newer = probe.HasRows;
-                probe.Close();
-                if (has_newer || Variables.has_changes)
+                if (manipulation.query_has_rows(query) || Variables.has_changes)
                     query = "SELECT * FROM " + Variables.tb_groups + " ORDER BY  " + Variables.alter_id + " ASC ";
                 else
                     return json_array;

@@ -51,10 +51,7 @@ namespace SolveVan.PostObjects
                 sql = "SELECT id FROM vouchers WHERE CAST(" + Variables.alter_id + " AS INTEGER) > '" + lst_alter_id +
                     "' ORDER BY  " + Variables.alter_id + " ASC ";
                 // The voucher probe reader is closed once its HasRows result is read.
-                var probe = manipulation.execute_query(sql, null, "AND");
-                bool has_newer = probe.HasRows;
-                probe.Close();
-                if (has_newer || Variables.has_changes)
+                if (manipulation.query_has_rows(sql) || Variables.has_changes)
                 {
                     sql = "SELECT * FROM " + Variables.tb_stock_category + " ORDER BY  " + Variables.alter_id + " ASC ";
                 }

@@ -48,10 +48,7 @@ namespace SolveVan.PostObjects
                     "' ORDER BY  " + Variables.alter_id + " ASC ";
                 // Probes the vouchers table for newer rows; the probe's reader is closed once
                 // checked.
-                var probe = manipulation.execute_query(sql, null, "AND");
-                bool has_newer = probe.HasRows;
-                probe.Close();
-                if (has_newer || Variables.has_changes)
+                if (manipulation.query_has_rows(sql) || Variables.has_changes)
                 {
                     sql = "SELECT * FROM " + Variables.tb_item_group + 
                         " ORDER BY  " + Variables.alter_id + " ASC ";
