@@ -447,8 +447,9 @@ namespace SolveVan
         public void commit() {
             _mSTR.Commit();
         }
+        /// <summary>Undoes the open transaction; with none open (or one already ended) it does nothing.</summary>
         public void rollback() {
-            _mSTR.Rollback();
+            try { _mSTR?.Rollback(); } catch (Exception) { }
         }
         public string get_primary_name(string type,string name, string id) {
             string result = string.Empty;

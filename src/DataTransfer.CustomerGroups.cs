@@ -27,8 +27,6 @@ namespace SolveVan
             if (d_db.has_rows(Variables.tb_groups))
             {
                 uid_max = Convert.ToInt32(d_db.find_aggregate(Variables.tb_groups, Variables.alter_id, Variables.int_, Variables.ag_max));
-                d_db.delete(Variables.tb_groups);
-                d_db.delete_values(defult_del_gst, join);
             }
 
             try
@@ -53,6 +51,8 @@ namespace SolveVan
 
                         XmlElement root = cus_gs.DocumentElement;
                         int Count = root.ChildNodes.Count;
+                        d_db.delete(Variables.tb_groups);
+                        d_db.delete_values(defult_del_gst, join);
                         if (Count > 0)
                         {
                             d_db.begin_transaction();
@@ -213,6 +213,7 @@ namespace SolveVan
             catch (Exception err)
             {
                 error("ERROR AT LEDGER GROUP FETCHING " + err.ToString(), company);
+                d_db.rollback();
                 cont = 0;
             }
 
@@ -369,6 +370,8 @@ namespace SolveVan
             catch (Exception err)
             {
                 error("ERROR AT ITEM FETCHING " + err.ToString(), company);
+                d_db.rollback();
+                _mTallyCon.Close();
                 cont = 0;
             }
         }

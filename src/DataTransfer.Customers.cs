@@ -51,15 +51,6 @@ namespace SolveVan
                     }
                 }
 
-                if (!forceloaded)
-                {
-                    d_db.delete(Variables.tb_ledger);
-                    d_db.delete_values(defult_del_gst, delete_params);
-                    //reset bill allocation table
-                    d_db.delete(Variables.tb_voucher_bal);
-                    ledger_max_alter = "0";
-                }
-
                 String guid_request = TallyXmlRequest.build_ledger_number_request(company, parse_bfrom, parse_bto, "0");
                 String guid_response = UseWebRequest(request, guid_request, false);
                 if (guid_response != "" && guid_response.StartsWith("<"))
@@ -81,6 +72,14 @@ namespace SolveVan
 
                         XmlElement root = _newXML.DocumentElement;
                         int number_of_vouchers = root.ChildNodes.Count;
+                        if (!forceloaded)
+                        {
+                            d_db.delete(Variables.tb_ledger);
+                            d_db.delete_values(defult_del_gst, delete_params);
+                            //reset bill allocation table
+                            d_db.delete(Variables.tb_voucher_bal);
+                            ledger_max_alter = "0";
+                        }
                         if (number_of_vouchers > 0)
                         {
                             d_db.begin_transaction();
@@ -426,6 +425,7 @@ namespace SolveVan
             }
             catch(Exception end){
                 error("ERROR AT LEDGER FETCHING " + end.ToString(), company);
+                d_db.rollback();
                 cont=0;
             }
         }
@@ -498,6 +498,8 @@ namespace SolveVan
             {
                 cont=0;
                 error("ERROR AT LEDGER GROUP " + e.ToString(), company);
+                d_db.rollback();
+                _mTallyCon.Close();
             }
             
         }

@@ -41,14 +41,6 @@ namespace SolveVan
                     }
                 }
                 d_db.execute_non_query(DBTable.price_list);
-
-                if (d_db.has_rows(Variables.tb_item))
-                {
-                    d_db.delete(Variables.tb_item);
-                    d_db.delete(Variables.tb_mrp_details);
-                    d_db.delete(Variables.tb_price_list);
-                    d_db.delete_values(defult_del_gst, request_values);
-                }
                 string collection_item = TallyXmlRequest.build_item_number_request(company, parse_bfrom, parse_bto, addons);
                 string response_item_number = UseWebRequest(request, collection_item, false);
                 if (response_item_number != "" && response_item_number.StartsWith("<"))
@@ -67,6 +59,13 @@ namespace SolveVan
                         doc_body.LoadXml(xml_Item_Number);
                         XmlElement xRoot_Item_Number = doc_body.DocumentElement;
                         int nodeCount_Item_Number = xRoot_Item_Number.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_item))
+                        {
+                            d_db.delete(Variables.tb_item);
+                            d_db.delete(Variables.tb_mrp_details);
+                            d_db.delete(Variables.tb_price_list);
+                            d_db.delete_values(defult_del_gst, request_values);
+                        }
                         if (nodeCount_Item_Number > 0)
                         {
                             d_db.begin_transaction();
@@ -383,6 +382,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR AT ITEM FETCHING " + ex.ToString(), company);
+                d_db.rollback();
                 cont = 0;
             }
         }
@@ -452,7 +452,7 @@ namespace SolveVan
                                 else
                                 {
                                     string result = NewDetails.get_symbols(expPeriod);
-                                    result = result.Substring(0, 1);
+                                    result = result != "" ? result.Substring(0, 1) : result;
                                     if (result != "" && result != "-")
                                     {
                                         if (expPeriod.Contains(result))
@@ -460,7 +460,7 @@ namespace SolveVan
                                             expPeriod = expPeriod.Replace(result, "-");
                                         }
                                     }
-                                    if (expPeriod.Split('-')[2].Length == 2)
+                                    if (expPeriod.Split('-').Length > 2 && expPeriod.Split('-')[2].Length == 2)
                                     {
                                         expPeriod = read_from_xml_date(item, "EXPIRYPERIOD", "d-MMM-yy");
                                     }
@@ -546,6 +546,8 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT ITEM GROUP " + ex.ToString(), company);
+                d_db.rollback();
+                _mTallyCon.Close();
             }
         }
     }

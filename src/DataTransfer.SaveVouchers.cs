@@ -319,7 +319,7 @@ namespace SolveVan
             catch (Exception e)
             {
                 AppError.error(e.ToString(), "Voucher Insert Error");
-                try { d_db.rollback(); } catch (Exception) { }
+                d_db.rollback();
             }
         }
 
@@ -445,7 +445,7 @@ namespace SolveVan
             catch (Exception e)
             {
                 AppError.error(e.ToString(), "Voucher Insert Error");
-                try { d_db.rollback(); } catch (Exception) { }
+                d_db.rollback();
             }
         }
 

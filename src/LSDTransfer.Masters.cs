@@ -242,12 +242,6 @@ namespace SolveVan
             addCompany.bg_cpy_add.ReportProgress(0);
             NewDetails.at = at.ToString();
             int _mResult = 0, _mExecResult = 0;
-            // The local table is emptied before the fetch. If the fetch fails, the table stays
-            // empty until the next successful import.
-            if (d_db.has_rows(Variables.tb_item))
-            {
-                d_db.delete(Variables.tb_item);
-            }
             try
             {
                 _mTallyCon.Open();
@@ -255,6 +249,12 @@ namespace SolveVan
                 OdbcCommand q_item = new OdbcCommand("CALL _TISItem(" + parse_bfrom + ", "+parse_bto+")", _mTallyCon);
                 q_item.CommandType = CommandType.StoredProcedure;
                 OdbcDataReader _mRead = q_item.ExecuteReader();
+                // The local table is emptied once the fetch has answered, so a fetch that fails
+                // keeps the last import.
+                if (d_db.has_rows(Variables.tb_item))
+                {
+                    d_db.delete(Variables.tb_item);
+                }
                 if (_mRead.HasRows)
                 {
                     int index = 0;
@@ -385,6 +385,7 @@ namespace SolveVan
             catch (Exception _e)
             {
                 error("ERROR AT ITEM FETCHING " + _e.ToString(), company);
+                d_db.rollback();
                 _mTallyCon.Close();
                 cont = 0;
             }
@@ -422,13 +423,13 @@ namespace SolveVan
             {
                 int _mResult = 0;
                 int _mExecResult = 0;
-                if (d_db.has_rows(Variables.tb_ledger))
-                    d_db.delete(Variables.tb_ledger);
                 setup_company(company);
                 _mTallyCon.Open();
                 OdbcCommand q_ledger = new OdbcCommand("CALL _TISLedger(" + parse_bfrom + ", "+parse_bto+")", _mTallyCon);
                 q_ledger.CommandType = CommandType.StoredProcedure;
                 OdbcDataReader _mRead = q_ledger.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_ledger))
+                    d_db.delete(Variables.tb_ledger);
                 if (_mRead.HasRows) {
                     int total = _mRead.RecordsAffected;
                     fields = find_fields(_mRead);
@@ -520,6 +521,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT LEDGER FETCHING " + _e.Message, company);
+                d_db.rollback();
                 _mTallyCon.Close();
             }
         }
@@ -550,13 +552,13 @@ namespace SolveVan
             {
                 int _mResult = 0;
                 int _mExecResult = 0;
-                if (d_db.has_rows(Variables.tb_groups))
-                    d_db.delete(Variables.tb_groups);
                 _mTallyCon.Open();
                 setup_company(company);
                 OdbcCommand q_lgroup = new OdbcCommand("CALL _TISGroup(" + parse_bfrom + ", "+parse_bto+")", _mTallyCon);
                 q_lgroup.CommandType = CommandType.StoredProcedure;
                 OdbcDataReader _mRead = q_lgroup.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_groups))
+                    d_db.delete(Variables.tb_groups);
                 if (_mRead.HasRows)
                 {
                     int total = _mRead.RecordsAffected;
@@ -606,6 +608,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT LEDGER GROUP "+ _e.Message,company);
+                d_db.rollback();
                 _mTallyCon.Close();
             }
         }
@@ -622,15 +625,15 @@ namespace SolveVan
             {
                 int _mResult = 0;
                 int _mExecResult = 0;
-                if (d_db.has_rows(Variables.tb_item_group))
-                {
-                    d_db.delete(Variables.tb_item_group);
-                }
                 _mTallyCon.Open();
                 setup_company(company);
                 OdbcCommand q_iGroup = new OdbcCommand("CALL _TISIGroup(" + parse_bfrom + ", "+parse_bto+")", _mTallyCon);
                 q_iGroup.CommandType = CommandType.StoredProcedure;
                 OdbcDataReader _mRead = q_iGroup.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_item_group))
+                {
+                    d_db.delete(Variables.tb_item_group);
+                }
                 if (_mRead.HasRows)
                 {
                     int index = 0;
@@ -693,6 +696,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT ITEM GROUP " + _e.Message, company);
+                d_db.rollback();
                 _mTallyCon.Close();
             }
         }
@@ -721,13 +725,13 @@ namespace SolveVan
             int _mExecResult = 0;
             try
             {
-                if (d_db.has_rows(Variables.tb_voucher_type))
-                    d_db.delete(Variables.tb_voucher_type);
                 _mTallyCon.Open();
                 setup_company(company);
                 OdbcCommand q_vType = new OdbcCommand("CALL _TISVType(" + parse_bfrom + ", "+parse_bto+")", _mTallyCon);
                 q_vType.CommandType = CommandType.StoredProcedure;
                 OdbcDataReader _mRead = q_vType.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_voucher_type))
+                    d_db.delete(Variables.tb_voucher_type);
                 if (_mRead.HasRows)
                 {
                     int index = 0;
@@ -769,6 +773,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT VOUCHER TYPE "+_e.Message,company);
+                d_db.rollback();
                 _mTallyCon.Close();
             }
         }

@@ -211,6 +211,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT FIM VOUCHER " + ex.ToString(), company);
+                d_db.rollback();
             }
         }
 
@@ -544,6 +545,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT LTM VOUCHER ARRAY " + ex.Message, company);
+                d_db.rollback();
             }
         }
     }

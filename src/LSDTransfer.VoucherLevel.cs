@@ -229,6 +229,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE FETCHING CAT1 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
 
             }
 

@@ -208,6 +208,7 @@ namespace SolveVan
             {
                 this.cont = 0;
                 error("ERROR AT FI VOUCHER OBJ " + e.Message, company);
+                d_db.rollback();
             }
         }
         void last_voucher_info_obj(JObject jObject, string guid, string company_nm, string url, int type)
@@ -421,6 +422,7 @@ namespace SolveVan
             {
                 this.cont = 0;
                 error("ERROR AT LT VOUCHER OBJ " + e.Message, company);
+                d_db.rollback();
             }
         }
 

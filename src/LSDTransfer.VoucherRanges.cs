@@ -66,6 +66,7 @@ namespace SolveVan
             // sends nothing.
             if (int.Parse(lidd) != 0)
             {
+                json = xmlParams("ExpVoucherJson", company, int.Parse(lidd), int.Parse(lidd) + 500, parse_bfrom, parse_bto, "1", "");
                 // A RESPONSE property in the reply is treated as a non-data answer, so only
                 // replies without it reach send_sales.
                 if (json.Property("Response".ToUpper().ToString()) == null)
@@ -109,6 +110,7 @@ namespace SolveVan
             this.ina_limit = int.Parse(lidd);
             if (int.Parse(lidd) != 0)
             {
+                json = xmlParams("ExpVoucherJson", company, int.Parse(lidd), int.Parse(lidd) + 500, parse_bfrom, parse_bto, "1", "");
                 if (json.Property("Response".ToUpper().ToString()) == null)
                     send_sales(json, url, company, 1, 0);
             }
@@ -369,6 +371,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE FETCHING CAT6 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
             }
         }
 
@@ -456,6 +459,7 @@ namespace SolveVan
             catch (Exception ex) 
             {
                 error("ERROR WHILE FETCHING CAT5 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
             }
         }
 
@@ -686,6 +690,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE FETCHING CAT4 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
             }
         }
 
@@ -738,6 +743,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE FETCHING CAT3 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
             }
         }
 
@@ -802,6 +808,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE FETCHING CAT2 FROM " + company + " CAUSING " + ex.Message, company);
+                d_db.rollback();
             }
         }
     }

@@ -33,7 +33,9 @@ namespace SolveVan.Tests
             Get_sqlitedb.get_sqlitedb(NewDetails.admin_access());
         }
 
-        static int Pull() => new Initiate("Demo Co ~ " + Guid + " ~ 2023-04-01 ~ 2024-03-31 ~ 10000 ~ 2023-04-01", new AddCompany()).start();
+        const string Item = "Demo Co ~ " + Guid + " ~ 2023-04-01 ~ 2024-03-31 ~ 10000 ~ 2023-04-01";
+
+        static int Pull(AddCompany page = null) => new Initiate(Item, page ?? new AddCompany()).start();
 
         [Fact]
         public void Adding_a_company_pulls_tally_into_its_database_and_a_resync_upgrades_an_older_one()
@@ -70,6 +72,29 @@ namespace SolveVan.Tests
             Assert.Equal(1, Pull());
             db.connectDB("Demo Co", Guid, db_name);
             Assert.True(db.get_row_count("SELECT COUNT(" + Variables.inward_value + ") FROM " + Variables.tb_stock_category) > 0);
+            db.closeDB();
+        }
+
+        [Fact]
+        public void A_bare_expiry_date_is_read_and_a_resync_that_loses_tally_partway_keeps_the_stored_masters()
+        {
+            TestEnv.StartTally();
+            SignIn();
+            TestEnv.Tally("UPDATE mst_stockitem SET expiry_period = '1Mar2025' WHERE master_id = 301");
+            Assert.Equal(1, Pull());
+            var db = new DBManipulation();
+            db.connectDB("Demo Co", Guid, new InitCompany(null, null, Item, null).db_name);
+            string[] tables = { Variables.tb_item, Variables.tb_groups, Variables.tb_ledger };
+            Func<string> counts = () => string.Join(",", tables.Select(t => db.get_row_count("SELECT COUNT(*) FROM " + t)));
+            string stored = counts();
+            Assert.StartsWith("3,", stored);
+            Assert.Contains("2025-03-01", db.get_single_value(Variables.tb_item, Variables.batch_info, new JObject { [Variables.master_id] = "'301'" }));
+
+            // Tally goes away as the item step starts: items, groups and ledgers keep the last pull.
+            var page = new AddCompany();
+            page.bg_cpy_add.ProgressChanged += (s, e) => { if (NewDetails.at == "11") TestEnv.Run("stubs/tally/stop.sh", "9000"); };
+            Pull(page);
+            Assert.Equal(stored, counts());
             db.closeDB();
         }
 

@@ -56,6 +56,16 @@ namespace SolveVan.Tests
             }
         }
 
+        /// <summary>One statement on the Tally stand-in's database, through its ODBC face; the first value.</summary>
+        public static string Tally(string sql)
+        {
+            using (var con = new System.Data.Odbc.OdbcConnection("DSN=TallyODBC64_9000"))
+            {
+                con.Open();
+                return new System.Data.Odbc.OdbcCommand(sql, con).ExecuteScalar()?.ToString();
+            }
+        }
+
         /// <summary>Starts the Tally stand-in on port 9000 afresh from its seed.</summary>
         public static void StartTally()
         {
