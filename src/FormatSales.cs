@@ -366,7 +366,7 @@ namespace SolveVan
                         msg_value += set_single("PARTYGSTIN", ledger_list["gst_no"].ToString());
                 }
             }
-            else
+            else if (sos_obj.Property("buyer") == null || sos_obj["buyer"].ToString() == "")
             {
                 msg_value += set_single("STATENAME", NewDetails.format_conversion(ledger_list["s_name"].ToString()));
                 msg_value += set_single("COUNTRYOFRESIDENCE", NewDetails.format_conversion(ledger_list["c_name"].ToString()));

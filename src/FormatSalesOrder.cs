@@ -494,7 +494,7 @@ namespace SolveVan
 
                 }
             }
-            else
+            else if (sos_obj.Property("buyer") == null || sos_obj["buyer"].ToString() == "")
             {
                 importXml += set_single("STATENAME", NewDetails.format_conversion(ledger_list["s_name"].ToString()));
                 importXml += set_single("COUNTRYOFRESIDENCE", NewDetails.format_conversion(ledger_list["c_name"].ToString()));

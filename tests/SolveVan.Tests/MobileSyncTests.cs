@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -66,15 +65,6 @@ namespace SolveVan.Tests
             return (JArray)JObject.Parse(File.ReadAllText(TestEnv.Public + "/server/state.json"))["entries"][Guid];
         }
 
-        static string Tally(string sql)
-        {
-            using (var con = new OdbcConnection("DSN=TallyODBC64_9000"))
-            {
-                con.Open();
-                return new OdbcCommand(sql, con).ExecuteScalar()?.ToString();
-            }
-        }
-
         [Fact]
         public void Sync_imports_the_mobile_entries_into_tally_and_reports_them_back()
         {
@@ -84,17 +74,17 @@ namespace SolveVan.Tests
             JObject sale = (JObject)Entries().First(e => (string)e["type"] == "sales");
             Assert.True((bool)sale["imported"]);
             Assert.Equal("1", (string)sale["import_status"]);
-            Assert.Equal("ABC Traders", Tally("SELECT party FROM vch WHERE vchtype = 'BFM Sales' AND master_id = " + (string)sale["tid"]));
+            Assert.Equal("ABC Traders", TestEnv.Tally("SELECT party FROM vch WHERE vchtype = 'BFM Sales' AND master_id = " + (string)sale["tid"]));
             // The same run creates the ledger made on mobile and alters a voucher and a ledger.
-            Assert.Equal("Sundry Debtors", Tally("SELECT parent FROM mst_ledger WHERE name = 'Mobile Mart'"));
-            Assert.Equal("Yes", Tally("SELECT is_delivered FROM vch WHERE master_id = 501"));
-            Assert.Equal("12.2958", Tally("SELECT latitude FROM mst_ledger WHERE master_id = 101"));
+            Assert.Equal("Sundry Debtors", TestEnv.Tally("SELECT parent FROM mst_ledger WHERE name = 'Mobile Mart'"));
+            Assert.Equal("Yes", TestEnv.Tally("SELECT is_delivered FROM vch WHERE master_id = 501"));
+            Assert.Equal("12.2958", TestEnv.Tally("SELECT latitude FROM mst_ledger WHERE master_id = 101"));
             Assert.All(Entries().Where(e => new[] { "ledger", "vch", "lgr" }.Contains((string)e["type"])),
                 e => Assert.Equal("1", (string)e["import_status"]));
             // A second run finds nothing new to import.
-            string changes = Tally("SELECT MAX(alter_id) FROM vch") + Tally("SELECT MAX(alter_id) FROM mst_ledger");
+            string changes = TestEnv.Tally("SELECT MAX(alter_id) FROM vch") + TestEnv.Tally("SELECT MAX(alter_id) FROM mst_ledger");
             Assert.Equal("0", Sync(page));
-            Assert.Equal(changes, Tally("SELECT MAX(alter_id) FROM vch") + Tally("SELECT MAX(alter_id) FROM mst_ledger"));
+            Assert.Equal(changes, TestEnv.Tally("SELECT MAX(alter_id) FROM vch") + TestEnv.Tally("SELECT MAX(alter_id) FROM mst_ledger"));
             Assert.StartsWith("Last sync on: ", Page(Guid).Controls.Find("mob_lbl_lst_sync", true)[0].Text);
             Assert.All(Entries(), e => Assert.True((bool)e["imported"], (string)e["type"]));
         }
@@ -102,9 +92,9 @@ namespace SolveVan.Tests
         [Fact]
         public void Nothing_is_imported_in_educational_mode_or_when_the_company_is_not_open()
         {
-            Tally("UPDATE settings SET value = 'Yes' WHERE name = 'IsEducationalMode'");
+            TestEnv.Tally("UPDATE settings SET value = 'Yes' WHERE name = 'IsEducationalMode'");
             try { Assert.Equal("8", Sync(Page(Guid))); }
-            finally { Tally("UPDATE settings SET value = 'No' WHERE name = 'IsEducationalMode'"); }
+            finally { TestEnv.Tally("UPDATE settings SET value = 'No' WHERE name = 'IsEducationalMode'"); }
             // Open in Tally means the same name and GUID over ODBC.
             Assert.Equal("6", Sync(Page("6f1d2c3b-0000-0000-0000-000000000000")));
             Assert.All(Entries(), e => Assert.False((bool)e["imported"]));
@@ -130,6 +120,9 @@ namespace SolveVan.Tests
             var types = xml.SelectNodes("/ENVELOPE/BODY/IMPORTDATA/REQUESTDATA/TALLYMESSAGE/VOUCHER").Cast<System.Xml.XmlElement>()
                 .Select(v => v.GetAttribute("VCHTYPE")).OrderBy(t => t);
             Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order", "Payment", "Receipt" }, types);
+            // The buyer's party details are sent once, not followed by the ledger's.
+            foreach (string type in new[] { "BFM Sales", "BFM Sales Order" })
+                Assert.Equal(1, xml.SelectNodes("//VOUCHER[@VCHTYPE='" + type + "']/PARTYNAME").Count);
         }
     }
 }
