@@ -26,11 +26,12 @@ namespace SolveVan.PostObjects {
         internal JArray generate_post_vouchernumber() {
             JArray data_array = new JArray();
             string next_lesser_date = string.Empty;
+            SQLiteDataReader reader = null;
 
             try {
                 string command = "SELECT vch_no,vch_date FROM vouchers WHERE alter_id>" + lst_alter_id + " AND vch_type='" + (vchtype ?? "").Replace("'", "''") + "'" +
                     "  AND vch_date!=date() ORDER BY vch_date ASC LIMIT 1";
-                SQLiteDataReader reader = manipulation.execute_query(command, null, "AND");
+                reader = manipulation.execute_query(command, null, "AND");
 
                 if (reader.HasRows) {
                     while (reader.Read()) {
@@ -81,6 +82,7 @@ namespace SolveVan.PostObjects {
             }
             catch (Exception e) {
                 AppError.error("ERROR AT VOUCHER NUMBER FETCHING "+ e.ToString(), cmpname);
+                reader?.Close();
             }
             return data_array;
         }
