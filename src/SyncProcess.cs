@@ -251,20 +251,19 @@ namespace SolveVan
         {
 
             error("Initiate pulling from Tally");
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < _mAPIS.Length; i++)
             {
                 JObject obj = new JObject();
-                // The first pass runs only while cont is 0, and the second only once cont is 1. So
-                // the second entry runs only if the company step set cont to 1 through a
+                // The first pass runs only while cont is 0, and each later one only while cont is
+                // 1. So the later entries run only if the company step set cont to 1 through a
                 // successful local insert or update. Any other value leaves the loop early and is
                 // returned unchanged.
                 if ((i == 0 && cont != 0) || (i != 0 && cont != 1))
                 {
                     break;
                 }
-                // The case labels are matched against _mAPIS[0] and _mAPIS[1], which are
-                // "put_company_info" and "put_customer_info". "put_customer_info" has no case
-                // here, so the second pass falls into default and sends nothing.
+                // Only "put_company_info", "put_items_info" and "put_item_group" have a case here;
+                // the other names fall into default and send nothing.
                 switch (_mAPIS[i])
                 {
                     case "put_company_info":
