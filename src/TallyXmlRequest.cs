@@ -2128,7 +2128,7 @@ namespace SolveVan
     "<Method>BuyerAddress  : $$FullListEx:&quot;|&quot;:Address:$Address</Method>" +
     "<Method>ConsigneeAddress : $$FullListEx:&quot;|&quot;:BasicBuyerAddress:$BasicBuyerAddress</Method>" +
     "<Method>TERMSOFDELIVERY : $$FullListEx:&quot;|&quot;:BasicOrderTerms:$BasicOrderTerms</Method>" +
-    "<Filters>Company Filter, CompanyNameFilter,NextAlterId</Filters>" +
+    "<Filters>CompanyFilter, CompanyNameFilter,NextAlterId</Filters>" +
    "</COLLECTION>" +
 
    "<SYSTEM TYPE='Formulae' NAME='CompanyFilter' ISMODIFY='No' ISFIXED='No' ISINTERNAL='No'></SYSTEM>" +
