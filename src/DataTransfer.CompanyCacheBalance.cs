@@ -24,11 +24,6 @@ namespace SolveVan
                 JObject whereclause = new JObject();
                 whereclause[Variables.type] = formatValues("Company");
                 int rw = 0, inserted_c = 0;
-                if (d_db.has_rows(Variables.tb_company))
-                {
-                    d_db.delete(Variables.tb_company);
-                    d_db.delete_values(defult_del_gst, whereclause);
-                }
                 var xmlRR = TallyXmlRequest.build_company(company, parse_bfrom, parse_bto);
                 var xml1 = UseWebRequest(request, xmlRR, false);
                 if (xml1 != "" && xml1.StartsWith("<"))
@@ -46,6 +41,11 @@ namespace SolveVan
                         xml_.LoadXml(xdl);
                         XmlElement rot = xml_.DocumentElement;
                         int actschl = rot.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_company))
+                        {
+                            d_db.delete(Variables.tb_company);
+                            d_db.delete_values(defult_del_gst, whereclause);
+                        }
                         if (actschl > 0)
                         {
                             d_db.begin_transaction();
@@ -167,10 +167,6 @@ namespace SolveVan
             int rw = 0, num = 0;
             try
             {
-                if (d_db.has_rows(Variables.tb_del_vch))
-                {
-                    d_db.delete(Variables.tb_del_vch);
-                }
                 var xmlRR = TallyXmlRequest.build_voucher_delete_request(company, parse_bfrom, parse_bto);
                 var xml1 = UseWebRequest(request, xmlRR, false);
                 if (xml1 != "" && xml1.StartsWith("<"))
@@ -188,6 +184,10 @@ namespace SolveVan
                         xml_.LoadXml(xdl);
                         XmlElement rot = xml_.DocumentElement;
                         int actschl = rot.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_del_vch))
+                        {
+                            d_db.delete(Variables.tb_del_vch);
+                        }
                         if (actschl > 0)
                         {
                             d_db.begin_transaction();
@@ -274,6 +274,7 @@ namespace SolveVan
             catch (Exception exccc)
             {
                 error("ERROR AT MASTER ID FETCHING " + exccc.ToString(), company);
+                d_db.rollback();
                 cont = 0;
             }
         }
@@ -389,6 +390,7 @@ namespace SolveVan
             catch (System.Exception exceptions)
             {
                 error("ERROR WHILE GETTING DELETED ENTRIES CAUSING " + exceptions.ToString(), company);
+                d_db.rollback();
             }
             if (vchids.Count() > 0)
             {
@@ -464,6 +466,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR WHILE STORING DELETED ENTRIES WITH BALANCES CAUSING " + ex.ToString(), company);
+                d_db.rollback();
             }
         }
 
@@ -643,6 +646,7 @@ namespace SolveVan
             catch (Exception exc)
             {
                 error("ERROR WHILE INSERTING OUT BALANCES CAUSING " + exc.ToString(), company);
+                d_db.rollback();
             }
         }
 

@@ -32,12 +32,6 @@ namespace SolveVan
             }
             int count = 0, item_group_success = 0;
 
-            if (d_db.has_rows(Variables.tb_item_group))
-            {
-                d_db.delete(Variables.tb_item_group);
-                d_db.delete_values(defult_del_gst, del_tb);
-            }
-
             try
             {
                 String grpxml = TallyXmlRequest.build_itemgroup_number_request(company, parse_bfrom, parse_bto);
@@ -58,6 +52,11 @@ namespace SolveVan
                         datadoc.LoadXml(datastring);
                         XmlElement data_xml = datadoc.DocumentElement;
                         int x = data_xml.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_item_group))
+                        {
+                            d_db.delete(Variables.tb_item_group);
+                            d_db.delete_values(defult_del_gst, del_tb);
+                        }
 
                         if (x > 0)
                         {
@@ -175,7 +174,7 @@ namespace SolveVan
                     else error("Unable to the " + request + " response from tally", company);
                 }
             }
-            catch (Exception e) { error("ERROR AT ITEM GROUP FETCHING " + e.ToString(), company); cont = 0; }
+            catch (Exception e) { error("ERROR AT ITEM GROUP FETCHING " + e.ToString(), company); d_db.rollback(); cont = 0; }
         }
         #endregion
 
@@ -304,6 +303,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT DB PENDING " + (type == 0 ? "RN" : "DN") + " VALUE CREATION CAUSING " + e.ToString(), company);
+                d_db.rollback();
             }
         }
         #endregion
@@ -435,6 +435,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT DB PENDING " + (type == 0 ? "PO" : "SO") + " VALUE CREATION CAUSING " + e.ToString(), company);
+                d_db.rollback();
             }
         }
         #endregion
@@ -545,6 +546,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT DB GODOWN WISE STOCK INSERT CAUSING " + e.ToString(), company);
+                d_db.rollback();
             }
         }
         #endregion
@@ -556,7 +558,6 @@ namespace SolveVan
             addCompany.bg_cpy_add.ReportProgress(0);
             temp_gd = 0;
             int count_gd = 0;
-            if (d_db.has_rows(Variables.tb_temp_godowns)) d_db.delete(Variables.tb_temp_godowns);
 
             try
             {
@@ -578,6 +579,7 @@ namespace SolveVan
                         datadoc.LoadXml(datastring);
                         XmlElement data_xml = datadoc.DocumentElement;
                         int x = data_xml.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_temp_godowns)) d_db.delete(Variables.tb_temp_godowns);
 
                         if (x > 0)
                         {
@@ -633,7 +635,7 @@ namespace SolveVan
                     else error("Unable to get " + request + " response from tally", company);
                 }
             }
-            catch (Exception e) { error("ERROR AT GODOWN FETCHING " + e.ToString(), company); cont = 0; }
+            catch (Exception e) { error("ERROR AT GODOWN FETCHING " + e.ToString(), company); d_db.rollback(); cont = 0; }
         }
         #endregion
 

@@ -94,11 +94,6 @@ namespace SolveVan
                     d_db.execute_non_query(_mquery.query);
                 }
             }
-            if (d_db.has_rows(Variables.tb_stock_category))
-            {
-                d_db.delete(Variables.tb_stock_category);
-            }
-
             try
             {
                 string xml_request = TallyXmlRequest.build_stkcategory_number_request(company, parse_bfrom, parse_bto); ;
@@ -119,6 +114,10 @@ namespace SolveVan
                         mXml.LoadXml(read_data);
                         XmlElement roo = mXml.DocumentElement;
                         int count_roo = roo.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_stock_category))
+                        {
+                            d_db.delete(Variables.tb_stock_category);
+                        }
 
                         if (count_roo > 0)
                         {
@@ -197,6 +196,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR AT STOCK CATEGORY FETCHING " + ex.ToString(), company);
+                d_db.rollback();
                 cont = 0;
             }
 
@@ -222,10 +222,6 @@ namespace SolveVan
                         d_db.execute_non_query(_mquery.query);
                     }
                 }
-                if (d_db.has_rows(Variables.tb_stock_category))
-                {
-                    d_db.delete(Variables.tb_stock_category);
-                }
                 _mTallyCon.Open();
                 OdbcCommand odbccmd = _mTallyCon.CreateCommand();
                 string stockCatQuery = "SELECT $name," +
@@ -248,6 +244,10 @@ namespace SolveVan
                 odbccmd.CommandText = stockCatQuery;
 
                 OdbcDataReader _mRead = odbccmd.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_stock_category))
+                {
+                    d_db.delete(Variables.tb_stock_category);
+                }
                 if (_mRead.HasRows)
                 {
                     int setup = 0;
@@ -299,6 +299,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT STOCK CATEGORY " + ex.ToString(), company);
+                d_db.rollback();
             }
 
         }
@@ -318,11 +319,6 @@ namespace SolveVan
 
             try
             {
-                if (d_db.has_rows(Variables.tb_voucher_type))
-                {
-                    d_db.delete(Variables.tb_voucher_type);
-                }
-
                 string xml_request = TallyXmlRequest.build_vouchertype_number_request(company, parse_bfrom, parse_bto);
                 string mResponse = UseWebRequest(request, xml_request);
 
@@ -342,6 +338,10 @@ namespace SolveVan
                         mXml.LoadXml(read_data);
                         XmlElement roo = mXml.DocumentElement;
                         int count_roo = roo.ChildNodes.Count;
+                        if (d_db.has_rows(Variables.tb_voucher_type))
+                        {
+                            d_db.delete(Variables.tb_voucher_type);
+                        }
                         if (count_roo > 0)
                         {
                             d_db.begin_transaction();
@@ -399,6 +399,7 @@ namespace SolveVan
             catch (Exception ex)
             {
                 error("ERROR AT VOUCHER TYPE FETCHING " + ex.ToString(), company);
+                d_db.rollback();
                 cont = 0;
             }
 
@@ -413,10 +414,6 @@ namespace SolveVan
 
             try
             {
-                if (d_db.has_rows(Variables.tb_voucher_type))
-                {
-                    d_db.delete(Variables.tb_voucher_type);
-                }
                 _mTallyCon.Open();
                 OdbcCommand odbccmd = _mTallyCon.CreateCommand();
                 string voucherTypeQuery = "SELECT $name,$Onlyalias,$parent,$Masterid:vouchertype:$parent as $parent_id,$reservedname,$reservedname:Vouchertype:$parent as $parent_reserved,$masterid," +
@@ -426,6 +423,10 @@ namespace SolveVan
                 odbccmd.CommandText = voucherTypeQuery;
 
                 OdbcDataReader mRead = odbccmd.ExecuteReader();
+                if (d_db.has_rows(Variables.tb_voucher_type))
+                {
+                    d_db.delete(Variables.tb_voucher_type);
+                }
                 if (mRead.HasRows)
                 {
                     int setup = 0;
@@ -511,6 +512,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT VOUCHER TYPE " + ex.ToString(), company);
+                d_db.rollback();
             }
 
         }

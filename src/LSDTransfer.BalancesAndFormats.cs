@@ -167,6 +167,7 @@ namespace SolveVan
                 // cont = 0 signals failure to the caller, while cont = 1 above signals success.
                 cont = 0;
                 error("ERROR AT VOUCHER BAL " + type.ToUpper() + " " + _mEx.Message, company);
+                d_db.rollback();
             }
         }
 
@@ -243,6 +244,7 @@ namespace SolveVan
             {
                 cont = 0;
                 error("ERROR AT VOUCHER BAL " + type.ToUpper() + " " + _mEx.Message, company);
+                d_db.rollback();
             }
         }
 

@@ -84,15 +84,16 @@ namespace SolveVan.Tests
             Assert.Equal(1, Pull());
             var db = new DBManipulation();
             db.connectDB("Demo Co", Guid, new InitCompany(null, null, Item, null).db_name);
-            string[] tables = { Variables.tb_item, Variables.tb_groups, Variables.tb_ledger };
+            string[] tables = { Variables.tb_item, Variables.tb_voucher_type, Variables.tb_temp_godowns, Variables.tb_item_group,
+                Variables.tb_stock_category, Variables.tb_groups, Variables.tb_ledger, Variables.tb_company };
             Func<string> counts = () => string.Join(",", tables.Select(t => db.get_row_count("SELECT COUNT(*) FROM " + t)));
             string stored = counts();
             Assert.StartsWith("3,", stored);
             Assert.Contains("2025-03-01", db.get_single_value(Variables.tb_item, Variables.batch_info, new JObject { [Variables.master_id] = "'301'" }));
 
-            // Tally goes away as the item step starts: items, groups and ledgers keep the last pull.
+            // Tally goes away as the voucher-type step starts: each master keeps the last pull.
             var page = new AddCompany();
-            page.bg_cpy_add.ProgressChanged += (s, e) => { if (NewDetails.at == "11") TestEnv.Run("stubs/tally/stop.sh", "9000"); };
+            page.bg_cpy_add.ProgressChanged += (s, e) => { if (NewDetails.at == "2") TestEnv.Run("stubs/tally/stop.sh", "9000"); };
             Pull(page);
             Assert.Equal(stored, counts());
             db.closeDB();
