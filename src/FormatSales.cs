@@ -628,13 +628,13 @@ namespace SolveVan
                 {
                     price_list = inv_obj.Property("price_list") != null ? inv_obj["price_list"].ToString() : "";
                     List<string> item_det = get_item_det(inv_obj["iid"].ToString());
-                    String ts_name = NewDetails.format_conversion(item_det[1]);
+                    String ts_name = NewDetails.format_conversion(item_det.Count > 1 ? item_det[1] : inv_obj["i_name"].ToString());
                     String ts_uom_name = inv_obj["uom"].ToString();
                     acc_pieces += open_tag("ALLINVENTORYENTRIES.LIST");
                     acc_pieces += set_single("STOCKITEMNAME", ts_name);
                     acc_pieces += set_single("ISDEEMEDPOSITIVE", IsDeemed);
                     acc_pieces += set_single("ISLASTDEEMEDPOSITIVE", IsDeemed);
-                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
                     string item_disc = inv_obj.Property("dst") != null ? inv_obj["dst"].ToString() : "0";
                     if (item_disc != "" && item_disc != "0")
                     {
@@ -650,14 +650,14 @@ namespace SolveVan
                     if (inv_obj.Property("item_desc") != null)
                     {
                         acc_pieces += case_open_tag("BASICUSERDESCRIPTION.LIST TYPE=\"STRING\"");
-                        acc_pieces += set_single("BASICUSERDESCRIPTION", inv_obj["item_desc"].ToString());
+                        acc_pieces += set_single("BASICUSERDESCRIPTION", NewDetails.format_conversion(inv_obj["item_desc"].ToString()));
                         acc_pieces += close_tag("BASICUSERDESCRIPTION.LIST");
                     }
 
                     acc_pieces += open_tag("BATCHALLOCATIONS.LIST");
                     acc_pieces += set_single("GODOWNNAME", set_gdn(inv_obj));
                     acc_pieces += set_single("BATCHNAME","Primary Batch");
-                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
                     acc_pieces += set_single("ACTUALQTY", inv_obj["qty"].ToString() + " " + ts_uom_name);
                     acc_pieces += set_single("BILLEDQTY", inv_obj["qty"].ToString() + " " + ts_uom_name);
                     acc_pieces += close_tag("BATCHALLOCATIONS.LIST");
@@ -668,7 +668,7 @@ namespace SolveVan
                     acc_pieces += set_single("LEDGERFROMITEM", "No");
                     acc_pieces += set_single("ISLASTDEEMEDPOSITIVE", IsDeemed);
                     item_amt += double.Parse(inv_obj["amt"].ToString() == "" ? "0.00" : inv_obj["amt"].ToString());
-                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    acc_pieces += set_single("AMOUNT", (IsDeemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
                     acc_pieces += close_tag("ACCOUNTINGALLOCATIONS.LIST");
                     acc_pieces += close_tag("ALLINVENTORYENTRIES.LIST");
                 }
@@ -736,14 +736,14 @@ namespace SolveVan
         private String set_rate(String tag, String qty, String amt, String uom, string discount)
         {
             bool isDisc = (discount != "" && discount != "0");
-            float rate = float.Parse(qty), rupees = (float.Parse(amt) / rate);
+            double rate = double.Parse(qty), rupees = (double.Parse(amt) / rate);
             if (isDisc)
-                rupees = (rupees * 100) / (100 - float.Parse(discount));
+                rupees = (rupees * 100) / (100 - double.Parse(discount));
             string value = amt_format(rupees);
             return open_tag(tag) + value + "/" + uom + close_tag(tag);
         }
 
-        private String amt_format(float rate)
+        private String amt_format(double rate)
         {
             return string.Format("{0:#.00}", rate);
         }
@@ -774,11 +774,11 @@ namespace SolveVan
         private String set_ledger_entries(String l_name, String l_amt, String l_type, JObject sos_obj)
         {
             var pieces = string.Empty;
-            if ( float.Parse(l_amt)!=0)
+            if ( double.Parse(l_amt)!=0)
             {
                 pieces = open_tag("LEDGERENTRIES.LIST") + set_single("LEDGERNAME", l_name) + set_single("ISDEEMEDPOSITIVE", l_type)
                     + set_single("ISPARTYLEDGER", l_type) + set_single("ISLASTDEEMEDPOSITIVE", l_type);
-                pieces += set_single("AMOUNT", ((l_type == "Yes") ? "-" : "") + amt_format(float.Parse(l_amt)));
+                pieces += set_single("AMOUNT", ((l_type == "Yes") ? "-" : "") + amt_format(double.Parse(l_amt)));
                 pieces += close_tag("LEDGERENTRIES.LIST");
             }
             return pieces;

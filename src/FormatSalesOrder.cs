@@ -706,14 +706,14 @@ namespace SolveVan
         private string set_ledger_entries(string l_name, string l_amt, string l_type)
         {
             string importXml = "";
-            if (float.Parse(l_amt) != 0)
+            if (double.Parse(l_amt) != 0)
             {
                 importXml = open_tag("LEDGERENTRIES.LIST");
                 importXml += set_single("LEDGERNAME", l_name);
                 importXml += set_single("ISDEEMEDPOSITIVE", l_type);
                 importXml += set_single("ISPARTYLEDGER", l_type);
                 importXml += set_single("ISLASTDEEMEDPOSITIVE", l_type);
-                importXml += set_single("AMOUNT", (l_type == "Yes" ? "-" : "") + amt_format(float.Parse(l_amt)));
+                importXml += set_single("AMOUNT", (l_type == "Yes" ? "-" : "") + amt_format(double.Parse(l_amt)));
                 importXml += close_tag("LEDGERENTRIES.LIST");
             }
             return importXml;
@@ -752,14 +752,14 @@ namespace SolveVan
                 {
                     price_list = (inv_obj.Property("price_list") != null) ? inv_obj["price_list"].ToString() : "";
                     List<String> item_det = get_item_det(inv_obj["iid"].ToString(), inv_obj["i_name"].ToString());
-                    string itemName = NewDetails.format_conversion(item_det[1]);
+                    string itemName = NewDetails.format_conversion(item_det.Count > 1 ? item_det[1] : inv_obj["i_name"].ToString());
                     string uom = inv_obj["uom"].ToString();
 
                     inventory_string += open_tag("ALLINVENTORYENTRIES.LIST");
                     inventory_string += set_single("STOCKITEMNAME", itemName);
                     inventory_string += set_single("ISDEEMEDPOSITIVE", deemed);
                     inventory_string += set_single("ISLASTDEEMEDPOSITIVE", deemed);
-                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
 
                     string discount = inv_obj["dst"].ToString();
                     if (discount != "" && discount != "0")
@@ -780,7 +780,7 @@ namespace SolveVan
                     if (inv_obj.Property("item_desc") != null)
                     {
                          inventory_string += case_open_tag("BASICUSERDESCRIPTION.LIST TYPE=\"STRING\"");
-                        inventory_string += set_single("BASICUSERDESCRIPTION", inv_obj["item_desc"].ToString());
+                        inventory_string += set_single("BASICUSERDESCRIPTION", NewDetails.format_conversion(inv_obj["item_desc"].ToString()));
                         inventory_string += close_tag("BASICUSERDESCRIPTION.LIST");
                     }
 
@@ -796,7 +796,7 @@ namespace SolveVan
                         inventory_string += set_single("ORDERNO", "BFM-" + sos_obj["pid"].ToString());
 
                     }
-                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
                     inventory_string += set_single("ACTUALQTY", inv_obj["qty"].ToString() + " " + uom);
                     inventory_string += set_single("BILLEDQTY", inv_obj["qty"].ToString() + " " + uom);
 
@@ -809,7 +809,7 @@ namespace SolveVan
                     inventory_string += set_single("LEDGERFROMITEM", "No");
                     inventory_string += set_single("ISDEEMEDPOSITIVE", deemed);
                     inventory_string += set_single("ISLASTDEEMEDPOSITIVE", deemed);
-                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(float.Parse(inv_obj["amt"].ToString())));
+                    inventory_string += set_single("AMOUNT", (deemed == "Yes" ? "-" : "") + amt_format(double.Parse(inv_obj["amt"].ToString())));
                     inventory_string += close_tag("ACCOUNTINGALLOCATIONS.LIST");
 
 
@@ -888,17 +888,17 @@ namespace SolveVan
         private string set_rate(string tag, string qty, string amt, string uom, string discount)
         {
             bool is_discount_alive = discount != "" && discount != "0";
-            float space = float.Parse(qty);
-            float res = float.Parse(amt) / space;
+            double space = double.Parse(qty);
+            double res = double.Parse(amt) / space;
             if (is_discount_alive)
             {
-                res = (float)((res * 100) / (100 - float.Parse(discount)));
+                res = (double)((res * 100) / (100 - double.Parse(discount)));
             }
             string ftv = amt_format(res);
             return open_tag(tag) + ftv + "/" + uom + close_tag(tag);
         }
 
-        private string amt_format(float rate)
+        private string amt_format(double rate)
         {
             return string.Format("{0:#.00}", rate);
         }
@@ -960,7 +960,7 @@ namespace SolveVan
                 set_single("ISDEEMEDPOSITIVE", "Yes") +
                 set_single("ISPARTYLEDGER", "Yes") +
                 set_single("ISLASTDEEMEDPOSITIVE", "Yes") +
-                set_single("AMOUNT", "-" + amt_format(float.Parse(l_amt))) +
+                set_single("AMOUNT", "-" + amt_format(double.Parse(l_amt))) +
                 close_tag("LEDGERENTRIES.LIST");
             }
             else
@@ -970,7 +970,7 @@ namespace SolveVan
                 set_single("ISDEEMEDPOSITIVE", "No") +
                 set_single("ISPARTYLEDGER", "Yes") +
                 set_single("ISLASTDEEMEDPOSITIVE", "No") +
-                set_single("AMOUNT", amt_format(float.Parse(l_amt))) +
+                set_single("AMOUNT", amt_format(double.Parse(l_amt))) +
                 close_tag("LEDGERENTRIES.LIST");
             }
         }

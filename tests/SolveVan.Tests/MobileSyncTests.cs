@@ -79,6 +79,9 @@ namespace SolveVan.Tests
             Assert.Equal("Sundry Debtors", TestEnv.Tally("SELECT parent FROM mst_ledger WHERE name = 'Mobile Mart'"));
             Assert.Equal("Yes", TestEnv.Tally("SELECT is_delivered FROM vch WHERE master_id = 501"));
             Assert.Equal("12.2958", TestEnv.Tally("SELECT latitude FROM mst_ledger WHERE master_id = 101"));
+            // A bulk order keeps its paise and its described line; one for an item that Tally doesn't hold fails alone.
+            Assert.Equal("1234567.89", TestEnv.Tally("SELECT amount FROM vch_item WHERE description = 'Red & Blue'"));
+            Assert.Equal("0", (string)Entries().Single(e => (string)e["entry"]["id"] == "9011")["import_status"]);
             Assert.All(Entries().Where(e => new[] { "ledger", "vch", "lgr" }.Contains((string)e["type"])),
                 e => Assert.Equal("1", (string)e["import_status"]));
             // A second run finds nothing new to import.
@@ -119,10 +122,10 @@ namespace SolveVan.Tests
             xml.Load(file);
             var types = xml.SelectNodes("/ENVELOPE/BODY/IMPORTDATA/REQUESTDATA/TALLYMESSAGE/VOUCHER").Cast<System.Xml.XmlElement>()
                 .Select(v => v.GetAttribute("VCHTYPE")).OrderBy(t => t);
-            Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order", "Payment", "Receipt" }, types);
+            Assert.Equal(new[] { "BFM Purchase", "BFM Purchase Order", "BFM Sales", "BFM Sales Order", "BFM Sales Order", "BFM Sales Order", "Payment", "Receipt" }, types);
             // The buyer's party details are sent once, not followed by the ledger's.
-            foreach (string type in new[] { "BFM Sales", "BFM Sales Order" })
-                Assert.Equal(1, xml.SelectNodes("//VOUCHER[@VCHTYPE='" + type + "']/PARTYNAME").Count);
+            Assert.All(xml.SelectNodes("//VOUCHER[@VCHTYPE='BFM Sales' or @VCHTYPE='BFM Sales Order']").Cast<System.Xml.XmlElement>(),
+                v => Assert.Equal(1, v.SelectNodes("PARTYNAME").Count));
         }
     }
 }
