@@ -104,10 +104,9 @@ namespace SolveVan
                             {
                                 // An absolute date may use a separator other than '-'. The first
                                 // symbol found is swapped for '-' so the year part can be found at
-                                // index 2 after the split. Substring(0, 1) throws if get_symbols
-                                // returns an empty string.
+                                // index 2 after the split. A text with no symbol is left as it is.
                                 string symbol = NewDetails.get_symbols(order_dueDate);
-                                symbol = symbol.Substring(0, 1);
+                                symbol = symbol != "" ? symbol.Substring(0, 1) : symbol;
                                 if (symbol != "" && symbol != "-" && order_dueDate.Contains(symbol))
                                 {
                                     order_dueDate = order_dueDate.Replace(symbol, "-");
@@ -115,9 +114,9 @@ namespace SolveVan
                                 // A two-digit year part means the text is parsed with the d-MMM-yy
                                 // pattern, and anything else uses d-MMM-yyyy. The date is read
                                 // again from the XML node rather than taken from the rewritten
-                                // string. If the text has fewer than three '-' parts after the
-                                // rewrite, indexing [2] throws.
-                                if (order_dueDate.Split('-')[2].Length == 2)
+                                // string. A text with fewer than three '-' parts after the rewrite
+                                // uses d-MMM-yyyy too.
+                                if (order_dueDate.Split('-').Length > 2 && order_dueDate.Split('-')[2].Length == 2)
                                 {
                                     order_dueDate = read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy");
                                 }

@@ -296,12 +296,12 @@ namespace SolveVan
                                                     else
                                                     {
                                                         string symbols = NewDetails.get_symbols(orderno);
-                                                        symbols = symbols.Substring(0, 1);
+                                                        symbols = symbols != "" ? symbols.Substring(0, 1) : symbols;
                                                         if (symbols != "" && symbols != "-" && orderno.Contains(symbols))
                                                         {
                                                             orderno = orderno.Replace(symbols, "-");
                                                         }
-                                                        if (orderno.Split('-')[2].Length == 2)
+                                                        if (orderno.Split('-').Length > 2 && orderno.Split('-')[2].Length == 2)
                                                         {
                                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(bill_alloc, "BILLCREDITPERIOD", "d-MMM-yy")));
                                                         }

@@ -258,12 +258,12 @@ namespace SolveVan
                                     else
                                     {
                                         string symbols = NewDetails.get_symbols(due_date);
-                                        symbols = symbols.Substring(0, 1);
+                                        symbols = symbols != "" ? symbols.Substring(0, 1) : symbols;
                                         if (symbols != "" && symbols != "-" && due_date.Contains(symbols))
                                         {
                                             due_date = due_date.Replace(symbols, "-");
                                         }
-                                        if (due_date.Split('-')[2].Length == 2)
+                                        if (due_date.Split('-').Length > 2 && due_date.Split('-')[2].Length == 2)
                                         {
                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy")));
                                         }
@@ -394,12 +394,12 @@ namespace SolveVan
                                     else
                                     {
                                         string symbols = NewDetails.get_symbols(due_date);
-                                        symbols = symbols.Substring(0, 1);
+                                        symbols = symbols != "" ? symbols.Substring(0, 1) : symbols;
                                         if (symbols != "" && symbols != "-" && due_date.Contains(symbols))
                                         {
                                             due_date = due_date.Replace(symbols, "-");
                                         }
-                                        if (due_date.Split('-')[2].Length == 2)
+                                        if (due_date.Split('-').Length > 2 && due_date.Split('-')[2].Length == 2)
                                         {
                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy")));
                                         }

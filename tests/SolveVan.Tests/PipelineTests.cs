@@ -76,11 +76,12 @@ namespace SolveVan.Tests
         }
 
         [Fact]
-        public void A_bare_expiry_date_is_read_and_a_resync_that_loses_tally_partway_keeps_the_stored_masters()
+        public void A_bare_expiry_date_and_credit_period_are_read_and_a_resync_that_loses_tally_partway_keeps_the_stored_masters()
         {
             TestEnv.StartTally();
             SignIn();
             TestEnv.Tally("UPDATE mst_stockitem SET expiry_period = '1Mar2025' WHERE master_id = 301");
+            TestEnv.Tally("UPDATE mst_bill SET credit_period = '30' WHERE name = 'OB-2'");
             Assert.Equal(1, Pull());
             var db = new DBManipulation();
             db.connectDB("Demo Co", Guid, new InitCompany(null, null, Item, null).db_name);
@@ -88,7 +89,7 @@ namespace SolveVan.Tests
                 Variables.tb_stock_category, Variables.tb_groups, Variables.tb_ledger, Variables.tb_company };
             Func<string> counts = () => string.Join(",", tables.Select(t => db.get_row_count("SELECT COUNT(*) FROM " + t)));
             string stored = counts();
-            Assert.StartsWith("3,", stored);
+            Assert.Equal("3,12,2,2,2,13,13,1", stored);
             Assert.Contains("2025-03-01", db.get_single_value(Variables.tb_item, Variables.batch_info, new JObject { [Variables.master_id] = "'301'" }));
 
             // Tally goes away as the voucher-type step starts: each master keeps the last pull.
