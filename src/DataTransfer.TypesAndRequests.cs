@@ -54,6 +54,8 @@ namespace SolveVan
             importXml = importXml.Replace("&", "&amp;");
             importXml = importXml.Replace("\"", "&quot;");
             importXml = importXml.Replace("'", "&apos;");
+            importXml = importXml.Replace(">", "&gt;");
+            importXml = importXml.Replace("<", "&lt;");
             return importXml;
         }
 
@@ -300,6 +302,7 @@ namespace SolveVan
                 cont = 0;
                 error("ERROR AT STOCK CATEGORY " + ex.ToString(), company);
                 d_db.rollback();
+                _mTallyCon.Close();
             }
 
         }
@@ -455,8 +458,8 @@ namespace SolveVan
                         _mColumns.Add(Variables.name, formatValues(vch_name));
                         _mColumns.Add(Variables.alias_name, formatValues(setOdbcValues(mRead, "$Onlyalias")));
                         _mColumns.Add(Variables.parent, formatValues(parent));
-                        _mColumns.Add(Variables.parent_id, formatValues(setOdbcValues(mRead, "$Masterid:vouchertype:$parent")));
-                        _mColumns.Add(Variables.reserved_name, formatValues(setOdbcValues(mRead, "$reservedname:Vouchertype:$parent")));
+                        _mColumns.Add(Variables.parent_id, formatValues(setOdbcValues(mRead, "$parent_id")));
+                        _mColumns.Add(Variables.reserved_name, formatValues(reserved_parent));
                         _mColumns.Add(Variables.sort_position, formatValues(v_position));
                         _mColumns.Add(Variables.is_pos, formatValues(setOdbcValues(mRead, "$useforposinvoice")));
                         _mColumns.Add(Variables.depth, formatValues(setOdbcValues(mRead, "$depth")));
@@ -513,6 +516,7 @@ namespace SolveVan
                 cont = 0;
                 error("ERROR AT VOUCHER TYPE " + ex.ToString(), company);
                 d_db.rollback();
+                _mTallyCon.Close();
             }
 
         }

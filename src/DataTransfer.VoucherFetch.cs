@@ -471,7 +471,15 @@ namespace SolveVan
                 {
                     setup_progress(i + 1, days);
 
-                    transfer_data(company, parse_bfrom, parse_bto, "", "0", "0", true, request, max_id);
+                    try
+                    {
+                        transfer_data(company, parse_bfrom, parse_bto, "", "0", "0", true, request, max_id);
+                    }
+                    catch (Exception)
+                    {
+                        d_db.rollback();
+                        throw;
+                    }
                    
                     if (i + 1 == days)
                     {
