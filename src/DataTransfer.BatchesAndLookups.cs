@@ -116,7 +116,7 @@ namespace SolveVan
                                 // again from the XML node rather than taken from the rewritten
                                 // string. A text with fewer than three '-' parts after the rewrite
                                 // uses d-MMM-yyyy too.
-                                if (order_dueDate.Split('-').Length > 2 && order_dueDate.Split('-')[2].Length == 2)
+                                if (NewDetails.split(order_dueDate, '-', 2).Length == 2)
                                 {
                                     order_dueDate = read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy");
                                 }

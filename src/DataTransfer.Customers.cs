@@ -301,7 +301,7 @@ namespace SolveVan
                                                         {
                                                             orderno = orderno.Replace(symbols, "-");
                                                         }
-                                                        if (orderno.Split('-').Length > 2 && orderno.Split('-')[2].Length == 2)
+                                                        if (NewDetails.split(orderno, '-', 2).Length == 2)
                                                         {
                                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(bill_alloc, "BILLCREDITPERIOD", "d-MMM-yy")));
                                                         }

@@ -263,7 +263,7 @@ namespace SolveVan
                                         {
                                             due_date = due_date.Replace(symbols, "-");
                                         }
-                                        if (due_date.Split('-').Length > 2 && due_date.Split('-')[2].Length == 2)
+                                        if (NewDetails.split(due_date, '-', 2).Length == 2)
                                         {
                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy")));
                                         }
@@ -399,7 +399,7 @@ namespace SolveVan
                                         {
                                             due_date = due_date.Replace(symbols, "-");
                                         }
-                                        if (due_date.Split('-').Length > 2 && due_date.Split('-')[2].Length == 2)
+                                        if (NewDetails.split(due_date, '-', 2).Length == 2)
                                         {
                                             _mColumns.Add(Variables.due_date, formatValues(read_from_xml_date(node, "ORDERDUEDATE", "d-MMM-yy")));
                                         }

@@ -460,7 +460,7 @@ namespace SolveVan
                                             expPeriod = expPeriod.Replace(result, "-");
                                         }
                                     }
-                                    if (expPeriod.Split('-').Length > 2 && expPeriod.Split('-')[2].Length == 2)
+                                    if (NewDetails.split(expPeriod, '-', 2).Length == 2)
                                     {
                                         expPeriod = read_from_xml_date(item, "EXPIRYPERIOD", "d-MMM-yy");
                                     }

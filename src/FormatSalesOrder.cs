@@ -892,7 +892,7 @@ namespace SolveVan
             double res = double.Parse(amt) / space;
             if (is_discount_alive)
             {
-                res = (double)((res * 100) / (100 - double.Parse(discount)));
+                res = (res * 100) / (100 - double.Parse(discount));
             }
             string ftv = amt_format(res);
             return open_tag(tag) + ftv + "/" + uom + close_tag(tag);
